@@ -98,7 +98,7 @@ namespace QBConnectivityToolUI
                     StringBuilder uncFolderPathExtracted = new StringBuilder("");
 
                     // Convert mapped drive to UNC Path
-                    if (QBConnectivity.GetUncPathFromLocalPath(tempFilePath, uncFolderPathExtracted) == (int)QBConnectivity.QBConnectivityReturnCodes.SUCCESS
+                    if (QBConnectivity.GetUncPathFromLocalPath(tempFilePath, uncFolderPathExtracted) == (int)QBConnectivity.QBConnectivityReturnCodes.Success
                         && uncFolderPathExtracted.Length > 0)
                     {
                         tempFilePath = uncFolderPathExtracted.ToString();
@@ -497,7 +497,7 @@ namespace QBConnectivityToolUI
                     m_Tracker.ProblemFound = 1;
                     m_Tracker.FixAttempted = 1;
                     QBConnectivity.QBConnectivityReturnCodes returnCode = conn.FixPermission(m_ProductVersion, m_CFDirPath);
-                    if (returnCode == QBConnectivity.QBConnectivityReturnCodes.FAILURE)
+                    if (returnCode == QBConnectivity.QBConnectivityReturnCodes.Failure)
                     {
                         m_Tracker.FileDirWritableAfter = 0;
                         diraccessValue.Text = NOT_WRITABLE;

@@ -49,6 +49,103 @@ namespace QBConnectivityToolUI
         /// </summary>
         public delegate void CATLOGGER(string logMsg);
 
+        // Texts of the window; the ones compared with QBConnectivity's results match them.
+        private const string QB_TOOL_TITLE = "QuickBooks Connection Diagnostic Tool";
+        private const string NOT_TESTED = "Not Tested";
+        private const string SUCCESS = "Success";
+        private const string REACHABLE = "Reachable";
+        private const string NOT_REACHABLE = "Not Reachable";
+        private const string READABLE_WRITABLE = "Readable/Writable";
+        private const string NOT_WRITABLE = "Not Writable";
+        private const string FILE_OPEN_SUCCESS = "File Open Success";
+        private const string FOLDER_SHARED = "Folder Shared";
+        private const string FOLDER_NOT_SHARED = "Folder Not Shared";
+        private const string FOLDER_SHARED_WITH_PERMISSIONS = "Folder Shared with permissions";
+        private const string FOLDER_SHARED_NOT_ENOUGH_PERMISSIONS = "Folder Shared without enough permissions";
+        private const string NOT_APPLICABLE = "Not Applicable";
+        private const string EXCEPTIONS_DEFINED = "Exceptions Defined";
+        private const string EXCEPTION_NOT_DEFINED = "Exception Not Defined";
+        private const string FW_OPEN_SUCCESS_MSG = "Firewall exceptions defined successfully.";
+        private const string ENABLED = "Enabled";
+        private const string DISABLED = "Disabled";
+        private const string WINFW_ENABLED = ENABLED;
+        private const string NOTE_PORT = "Note: open the database port {0} and the port finder service's port in your firewall.";
+        private const string NOTE_PORT_PRE_CASBAH = "Note: open the database port {0} in your firewall.";
+        private const string FIREWALL_HELP = "Click a firewall's name for help with its exceptions.";
+        private const string UAC_REGISTRY = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Policies\System";
+        private const string UAC_KEY = "EnableLUA";
+        private const int CSIDL_NETWORK = 0x12;
+
+        private QuickBaseTracking m_Tracker;
+        private bool isVista = false;
+        private int m_ProductVersion = 0;
+        private int m_ReleaseNumber = 0;
+        private string m_InstallDir = "";
+        private string m_InstallPath = "";
+        private string m_commonFoldersDir = "";
+        private string m_InstalledQBFlavour = "";
+        private int m_DBPort = 0;
+        private string m_EmailTo = "";
+        private string m_EmailSubject = "";
+        private string m_EmailBody = "";
+        private int m_EmailTimeout = 0;
+        private DateTime m_StartTime;
+        private string m_StartupLogFilePath = null;
+        private string initCFFile = "";
+        private Dictionary<string, string> FoldersToShare;
+        private System.Collections.Hashtable htDrives = null;
+        private bool LoadedDrives = false;
+        private string compName = null;
+
+        [DllImport("shell32.dll")]
+        public static extern bool IsUserAnAdmin();
+
+        [DllImport("shell32.dll")]
+        private static extern uint SHGetSpecialFolderLocation(IntPtr hwndOwner, int nFolder, out IntPtr ppidl);
+
+        [DllImport("shell32.dll", CharSet = CharSet.Ansi)]
+        private static extern IntPtr SHBrowseForFolder([In, Out] ManagedBROWSEINFO lpbi);
+
+        [DllImport("kernel32.dll")]
+        private static extern IntPtr GetCurrentProcess();
+
+        [DllImport("kernel32.dll")]
+        private static extern bool CloseHandle(IntPtr hObject);
+
+        [DllImport("advapi32.dll", SetLastError = true)]
+        private static extern bool OpenProcessToken(IntPtr processHandle, uint desiredAccess, out IntPtr tokenHandle);
+
+        [DllImport("advapi32.dll", SetLastError = true)]
+        private static extern bool GetTokenInformation(IntPtr tokenHandle, TOKEN_INFORMATION_CLASS tokenInformationClass,
+            IntPtr tokenInformation, uint tokenInformationLength, out uint returnLength);
+
+        /// <summary>
+        /// The tool's own native helpers: the logger callback, and whether the installation
+        /// folder needs an elevated process.
+        /// </summary>
+        [DllImport("QBConnToolUtil.dll")]
+        private static extern bool InitializeCatLogger(CATLOGGER logger);
+
+        [DllImport("QBConnToolUtil.dll")]
+        private static extern bool IsElevatedPrivilegesRequiredForAdminAccess(string installDir);
+
+        [DllImport("QBConnToolUtil.dll")]
+        private static extern bool IsRunningWithAdminPrivileges(string installDir);
+
+        /// <summary>
+        /// The Windows token information class asked for by getElevationType.
+        /// </summary>
+        public enum TOKEN_INFORMATION_CLASS
+        {
+            TokenElevationType = 18
+        }
+
+        [STAThread]
+        static void Main()
+        {
+            Application.Run(new MainForm());
+        }
+
         /// <summary>
         /// Asks the user for a computer name, pings it through `conn`, and reports the result along
         /// with the addresses that `PingComputer` fills in through its `ref` argument.
@@ -594,7 +691,7 @@ namespace QBConnectivityToolUI
                         if (!pingSuccess)
                         {
                             bool installed = false;
-                            conn.StartDBService(m_InstallDir, ref installed);
+                            conn.StartDBService(m_InstallDir, out installed);
                             pingSuccess = installed ;
                         }
 
@@ -1156,7 +1253,7 @@ namespace QBConnectivityToolUI
             [MarshalAs(UnmanagedType.LPStr)]
             public string lpszTitle;
             public int ulFlags = 0;
-            public int lpfn = 0;
+            public IntPtr lpfn = IntPtr.Zero;
             public IntPtr lParam = new IntPtr();
             public int iImage = 0;
 

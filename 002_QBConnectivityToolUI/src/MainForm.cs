@@ -343,7 +343,7 @@ namespace QBConnectivityToolUI
 		/// first. For example, starting empty, ("a","x y") gives "a=x+y", then ("b","1") gives
 		/// "a=x+y&amp;b=1". The ref parameter lets a null builder be created here.
 		/// </summary>
-		private void EncodeAndAddItem( ref StringBuilder baseRequest, string key, string dataItem)
+		internal static void EncodeAndAddItem( ref StringBuilder baseRequest, string key, string dataItem)
 		{
 			if (baseRequest == null) 
 			{

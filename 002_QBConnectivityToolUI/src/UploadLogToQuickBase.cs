@@ -1,0 +1,49 @@
+/*
+ * Client of the tool's web service, in the form a web reference generates: a SOAP proxy whose
+ * address is the UploadLogToQuickBaseUrl setting of the program's config file. The service names
+ * the latest tool version, takes the uploaded logs under a case ID, and stores usage records.
+ */
+using System.Configuration;
+using System.Web.Services;
+using System.Web.Services.Description;
+using System.Web.Services.Protocols;
+
+namespace QBConnectivityToolUI.UploadLogToQuickBase
+{
+    [WebServiceBinding(Name = "UploadLogToQuickBaseSoap", Namespace = UploadLogToQuickBase.SERVICE_NAMESPACE)]
+    public class UploadLogToQuickBase : SoapHttpClientProtocol
+    {
+        public const string SERVICE_NAMESPACE = "http://tempuri.org/";
+
+        public UploadLogToQuickBase()
+        {
+            this.Url = ConfigurationManager.AppSettings["UploadLogToQuickBaseUrl"];
+        }
+
+        [SoapDocumentMethod(SERVICE_NAMESPACE + "GetLatestVersion", RequestNamespace = SERVICE_NAMESPACE, ResponseNamespace = SERVICE_NAMESPACE,
+            Use = SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public int GetLatestVersion(out string latestVersion, out string updateURL)
+        {
+            object[] results = this.Invoke("GetLatestVersion", new object[0]);
+            latestVersion = (string)results[1];
+            updateURL = (string)results[2];
+            return (int)results[0];
+        }
+
+        [SoapDocumentMethod(SERVICE_NAMESPACE + "Upload", RequestNamespace = SERVICE_NAMESPACE, ResponseNamespace = SERVICE_NAMESPACE,
+            Use = SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public int Upload(string caseId, string toolLog, string qbwinLog, string monitorLog)
+        {
+            object[] results = this.Invoke("Upload", new object[] { caseId, toolLog, qbwinLog, monitorLog });
+            return (int)results[0];
+        }
+
+        [SoapDocumentMethod(SERVICE_NAMESPACE + "AddTrackingData", RequestNamespace = SERVICE_NAMESPACE, ResponseNamespace = SERVICE_NAMESPACE,
+            Use = SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public int AddTrackingData(string trackingData)
+        {
+            object[] results = this.Invoke("AddTrackingData", new object[] { trackingData });
+            return (int)results[0];
+        }
+    }
+}
