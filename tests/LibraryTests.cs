@@ -1,6 +1,6 @@
 /*
- * The library parts on their own: the log, the hosting mode read from the registry and reverse
- * lookup.
+ * The library parts on their own: the log, the hosting mode read from the registry, reverse
+ * lookup, and the database port that Init works out from QBGlobalAppConfig.INI.
  */
 using System.IO;
 using Microsoft.Win32;
@@ -56,6 +56,23 @@ namespace QBConnectivityTool.Tests
         {
             Assert.True(conn.ReverseLookup("localhost"));
             Assert.False(conn.ReverseLookup("no-such-host.invalid"));
+        }
+
+        [Theory]
+        [InlineData(28, "[QBDBPortFinder]\nStartPortNumber=55300\nRange=10\n", 55390)]
+        [InlineData(19, "[qbdbportfinder]\nstartportnumber = 55300\n", 55300)]
+        [InlineData(28, null, 32 + 9 * 32)]
+        [InlineData(18, null, 10180)]
+        [InlineData(15, null, 0)]
+        public void DatabasePortComesFromThePortFinderSettings(int version, string settings, int port)
+        {
+            if (settings != null)
+            {
+                string folder = Directory.CreateDirectory(Path.Combine(StandIn.ProgramData, "Intuit/Quickbooks")).FullName;
+                File.WriteAllText(Path.Combine(folder, "QBGlobalAppConfig.INI"), settings);
+            }
+            conn.Init(Path.Combine(StandIn.Home, "none.ini"), version, 8019);
+            Assert.Equal(port, QBConnectivity.m_DBPort);
         }
     }
 }

@@ -439,11 +439,11 @@ namespace QBConnectivityTool
                 string defValue = "";
 
                 // All URLs have max length 100 and defined in Section: QBConnectivityTool
-                m_reversepingURL  = new StringBuilder();
-                m_dbserviceURL = new StringBuilder();
-                m_portserviceURL = new StringBuilder();
-                m_diraccessURL = new StringBuilder();
-                m_fileopenURL = new StringBuilder();
+                m_reversepingURL  = new StringBuilder(100);
+                m_dbserviceURL = new StringBuilder(100);
+                m_portserviceURL = new StringBuilder(100);
+                m_diraccessURL = new StringBuilder(100);
+                m_fileopenURL = new StringBuilder(100);
 
                 // The  sections in INI file where we read from
                 _UtilGetPrivateProfileString("QBConnectivityTool", "ReversePingHelpURL", defValue, m_reversepingURL, 100, iniFile, "", 0);
@@ -452,35 +452,35 @@ namespace QBConnectivityTool
                 _UtilGetPrivateProfileString("QBConnectivityTool", "DirAccessHelpURL", defValue, m_diraccessURL, 100, iniFile, "", 0);
                 _UtilGetPrivateProfileString("QBConnectivityTool", "FileOpenHelpURL", defValue, m_fileopenURL, 100, iniFile, "", 0);
 
-                m_lookupErrorUrl = new StringBuilder();
+                m_lookupErrorUrl = new StringBuilder(100);
                 _UtilGetPrivateProfileString("QBConnectivityTool", "LookupErrorMsg", defValue, m_lookupErrorUrl, 100, iniFile, "", 0);
 
-                m_CheckUpdatesURL = new StringBuilder();
+                m_CheckUpdatesURL = new StringBuilder(100);
                 _UtilGetPrivateProfileString("QBConnectivityTool", "CheckUpdates", defValue, m_CheckUpdatesURL, 100, iniFile, "", 0);
 
-                m_ToolVersion = new StringBuilder();
+                m_ToolVersion = new StringBuilder(100);
                 _UtilGetPrivateProfileString("QBConnectivityTool", "ToolVersion", defValue, m_ToolVersion, 100, iniFile, "", 0);
 
-                m_helpUrl = new StringBuilder();
+                m_helpUrl = new StringBuilder(100);
                 _UtilGetPrivateProfileString("QBConnectivityTool", "HelpUrl", defValue, m_helpUrl, 100, iniFile, "", 0);
 
-                m_liveCommunityURL = new StringBuilder();
+                m_liveCommunityURL = new StringBuilder(100);
                 _UtilGetPrivateProfileString("QBConnectivityTool", "LiveCommunityURL", defValue, m_liveCommunityURL, 100, iniFile, "", 0);
 
-                m_TrackerURL = new StringBuilder();
+                m_TrackerURL = new StringBuilder(100);
                 _UtilGetPrivateProfileString("QBConnectivityTool", "GAURL", defValue, m_TrackerURL, 100, iniFile, "", 0);
 
                 // All email parameters have max length 100 and defined in EMAIL section
-                m_emailTo = new StringBuilder();
+                m_emailTo = new StringBuilder(100);
                 _UtilGetPrivateProfileString("Email", "emailto", defValue, m_emailTo, 100, iniFile, "", 0);
 
-                m_emailSubject = new StringBuilder();
+                m_emailSubject = new StringBuilder(100);
                 _UtilGetPrivateProfileString("Email", "subject", defValue, m_emailSubject, 100, iniFile, "", 0);
 
-                m_emailBody = new StringBuilder();
+                m_emailBody = new StringBuilder(100);
                 _UtilGetPrivateProfileString("Email", "body", defValue, m_emailBody, 100, iniFile, "", 0);
 
-                m_EmailTimeout = new StringBuilder();
+                m_EmailTimeout = new StringBuilder(100);
                 _UtilGetPrivateProfileString("Email", "timeout", defValue, m_EmailTimeout, 100, iniFile, "", 0);
 
                 Logger.Log("Reading firewall info");
@@ -493,16 +493,16 @@ namespace QBConnectivityTool
                     // that number and the scan continues to Firewall-19.
                     Firewall firewall = new Firewall();
 
-                    StringBuilder name = new StringBuilder();
+                    StringBuilder name = new StringBuilder(100);
                     _UtilGetPrivateProfileString("Firewall-" + i.ToString(), "Name", defValue, name, 100, iniFile, "", 0);
 
-                    StringBuilder key = new StringBuilder();
+                    StringBuilder key = new StringBuilder(100);
                     _UtilGetPrivateProfileString("Firewall-" + i.ToString(), "Key", defValue, key, 100, iniFile, "", 0);
 
-                    StringBuilder value = new StringBuilder();
+                    StringBuilder value = new StringBuilder(100);
                     _UtilGetPrivateProfileString("Firewall-" + i.ToString(), "Value", defValue, value, 100, iniFile, "", 0);
 
-                    StringBuilder helpURL = new StringBuilder();
+                    StringBuilder helpURL = new StringBuilder(100);
                     _UtilGetPrivateProfileString("Firewall-" + i.ToString(), "HelpURL", defValue, helpURL, 100, iniFile, "", 0);
 
                     // Values are trimmed before the emptiness test, so a value of only spaces
@@ -532,10 +532,10 @@ namespace QBConnectivityTool
                     // the program folder passed in as exePath.
                     QBAppForException appException = new QBAppForException();
 
-                    StringBuilder AppName = new StringBuilder();
+                    StringBuilder AppName = new StringBuilder(100);
                     _UtilGetPrivateProfileString("ProgApp-" + i.ToString(), "AppName", defValue, AppName, 100, iniFile, "", 0);
 
-                    StringBuilder ExeName = new StringBuilder();
+                    StringBuilder ExeName = new StringBuilder(100);
                     _UtilGetPrivateProfileString("ProgApp-" + i.ToString(), "ExeName", defValue, ExeName, 100, iniFile, "", 0);
 
                     appException.appName = AppName.ToString().Trim();
@@ -561,10 +561,10 @@ namespace QBConnectivityTool
                 {
                     QBAppForException appException = new QBAppForException();
 
-                    StringBuilder AppName = new StringBuilder();
+                    StringBuilder AppName = new StringBuilder(100);
                     _UtilGetPrivateProfileString("CommonApp-" + i.ToString(), "AppName", defValue, AppName, 100, iniFile, "", 0);
 
-                    StringBuilder ExeName = new StringBuilder();
+                    StringBuilder ExeName = new StringBuilder(100);
                     _UtilGetPrivateProfileString("CommonApp-" + i.ToString(), "ExeName", defValue, ExeName, 100, iniFile, "", 0);
 
                     appException.appName = AppName.ToString().Trim();
@@ -586,7 +586,7 @@ namespace QBConnectivityTool
                 // stored untrimmed, and only when the value is non-empty.
                 for (int i = 1; i < MAX_LOGS; i++)
                 {
-                    StringBuilder logFile = new StringBuilder();
+                    StringBuilder logFile = new StringBuilder(100);
                     _UtilGetPrivateProfileString("Email", "log-com-" + i.ToString(), defValue, logFile, 100, iniFile, "", 0);
 
                     if (logFile.Length > 0)
@@ -603,7 +603,7 @@ namespace QBConnectivityTool
                 // version-specific application log folder.
                 for (int i = 1; i < MAX_LOGS; i++)
                 {
-                    StringBuilder logFile = new StringBuilder();
+                    StringBuilder logFile = new StringBuilder(100);
                     _UtilGetPrivateProfileString("Email", "log-app-" + i.ToString(), defValue, logFile, 100, iniFile, "", 0);
 
                     if (logFile.Length > 0)
@@ -646,7 +646,7 @@ namespace QBConnectivityTool
             AppLogPath = "";
             CommLogPath = "";
 
-            StringBuilder appData = new StringBuilder();
+            StringBuilder appData = new StringBuilder(260);
             // The shell folder chosen by 0x23 is the root of the common log path. An empty builder
             // means the lookup produced nothing, and the method stops before reading the
             // application path.
@@ -664,7 +664,7 @@ namespace QBConnectivityTool
                 return false;
             }
 
-            StringBuilder szPath = new StringBuilder();
+            StringBuilder szPath = new StringBuilder(260);
             // The shell folder chosen by 0x1C plus the version folder gives a path that ends in,
             // for example, "Log\28.0\" for version 28.
             SHGetFolderPath(IntPtr.Zero, 0x1C, IntPtr.Zero, 0, szPath);
@@ -759,7 +759,7 @@ namespace QBConnectivityTool
             Logger.Log("Entering GetDBLogFile Method. Parameter: QBProductVersion = " + QBProductVersion);
             // Built from the shell folder 0x23 plus a fixed file name. Returns the path only when
             // the file exists; a failed folder lookup, a missing file or an exception gives null.
-            StringBuilder szPath = new StringBuilder();
+            StringBuilder szPath = new StringBuilder(260);
             try
             {
                     SHGetFolderPath(IntPtr.Zero, 0x23, IntPtr.Zero, 0, szPath);
@@ -842,7 +842,7 @@ namespace QBConnectivityTool
             // Despite the name, the result is the full path of the monitor service executable, and
             // callers take its DirectoryName. It is empty when nothing is found.
             string szCFPath = "";
-            StringBuilder culocalAppData = new StringBuilder();   //QB 2008 E & R (Vista & Higher)
+            StringBuilder culocalAppData = new StringBuilder(260);   //QB 2008 E & R (Vista & Higher)
             try
             {
                 // The branch depends only on whether the registry key exists. If the key is there
@@ -2881,7 +2881,7 @@ namespace QBConnectivityTool
             Logger.Log("Inside GetPortFinderINI method");
 
             // New INI file: QBGlobalAppConfig.ini that has all values read from Port Finder service
-            StringBuilder szPath = new StringBuilder();
+            StringBuilder szPath = new StringBuilder(260);
             // Built from the shell folder 0x23 plus a fixed INI name; returns null when the folder
             // lookup fails or the file does not exist.
             SHGetFolderPath(IntPtr.Zero, 0x23, IntPtr.Zero, 0, szPath);
