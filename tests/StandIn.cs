@@ -1,11 +1,13 @@
 /*
  * The start command's stand-in environment (stubs/env.sh) inside the test process: a STANDIN_HOME
- * of its own with Mono's registry and the shell folders, reset before each test. MONO_IOMAP and LD_LIBRARY_PATH come from the run settings that the project
- * writes, since Mono reads them at its start.
+ * of its own with Mono's registry and the shell folders, reset before each test. MONO_IOMAP
+ * and LD_LIBRARY_PATH come from the run settings that the project writes, since Mono reads them
+ * at its start.
  */
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Threading;
 using HostServices;
 using Microsoft.Win32;
 using QBConnectivity_Common;
@@ -77,6 +79,27 @@ namespace QBConnectivityTool.Tests
             Directory.CreateDirectory(Path.GetDirectoryName(fullPath));
             File.WriteAllText(fullPath, content);
             return fullPath;
+        }
+
+        /// <summary>
+        /// A company file under STANDIN_HOME as a user types it: a Windows path, with backslashes,
+        /// which MONO_IOMAP maps.
+        /// </summary>
+        public static string CompanyFile(string path)
+        {
+            return CreateFile(path, "company").Replace('/', '\\');
+        }
+
+        /// <summary>
+        /// Waits up to ten seconds for a condition that another thread or process makes true.
+        /// </summary>
+        public static bool Eventually(Func<bool> condition)
+        {
+            for (int i = 0; i < 200 && !condition(); i++)
+            {
+                Thread.Sleep(50);
+            }
+            return condition();
         }
     }
 }
