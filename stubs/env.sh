@@ -5,6 +5,7 @@
 #                        the shell folders that stubs/native/shell32.c hands out
 #   Installations/, Common Files/
 #                        the host program's installation (stubs/standin.sh register)
+#   webservice/          the uploads and usage records of the web service stand-in
 root=$(cd "$(dirname "${BASH_SOURCE[0]}")/.." && pwd)
 tool_bin=$root/002_QBConnectivityToolUI/bin/Debug/net48
 export STANDIN_HOME=${STANDIN_HOME:-$root/.standin}

@@ -59,7 +59,6 @@ namespace QBConnectivityToolUI
             // Called before any check and again on several abort paths, so the status display is
             // refreshed whether or not the test runs to the end.
             RefreshFileConnectivityStatus();
-            m_Tracker.TestConnectivityClicked = 1;
 
             // Disabling the whole form blocks further clicks while the checks run. Each early
             // return below re-enables it, together with the cursor.
@@ -76,6 +75,7 @@ namespace QBConnectivityToolUI
                 ResetTrackerObject();
             }
 
+            m_Tracker.TestConnectivityClicked = 1;
             m_Tracker.HasRunData = true;
 
             // An empty path in file mode returns quietly: no message, no log line and no failure

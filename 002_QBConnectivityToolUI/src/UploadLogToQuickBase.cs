@@ -14,10 +14,21 @@ namespace QBConnectivityToolUI.UploadLogToQuickBase
     public class UploadLogToQuickBase : SoapHttpClientProtocol
     {
         public const string SERVICE_NAMESPACE = "http://tempuri.org/";
+        private static readonly string s_ServiceUrl;
+
+        /// <summary>
+        /// The address is read once, before the SOAP base class first runs: under Mono that
+        /// switches the process to System.Web's configuration, which reads the config file of the
+        /// entry program only, not the one of the application domain (a test runner's).
+        /// </summary>
+        static UploadLogToQuickBase()
+        {
+            s_ServiceUrl = ConfigurationManager.AppSettings["UploadLogToQuickBaseUrl"];
+        }
 
         public UploadLogToQuickBase()
         {
-            this.Url = ConfigurationManager.AppSettings["UploadLogToQuickBaseUrl"];
+            this.Url = s_ServiceUrl;
         }
 
         [SoapDocumentMethod(SERVICE_NAMESPACE + "GetLatestVersion", RequestNamespace = SERVICE_NAMESPACE, ResponseNamespace = SERVICE_NAMESPACE,
