@@ -5,6 +5,8 @@
 #                        the shell folders that stubs/native/shell32.c hands out
 #   Installations/, Common Files/
 #                        the host program's installation (stubs/standin.sh register)
+#   outbox.txt           the mail that stubs/native/MAPI32.c was handed
+#   opened.txt           the pages and files that stubs/bin/iexplore.exe and notepad.exe were asked to open
 #   webservice/          the uploads and usage records of the web service stand-in
 root=$(cd "$(dirname "${BASH_SOURCE[0]}")/.." && pwd)
 tool_bin=$root/002_QBConnectivityToolUI/bin/Debug/net48
@@ -15,4 +17,5 @@ export LOCALAPPDATA=$STANDIN_HOME/LocalAppData
 export CommonProgramFiles=$STANDIN_HOME/CommonProgramFiles
 export MONO_IOMAP=all
 export LD_LIBRARY_PATH=$tool_bin${LD_LIBRARY_PATH:+:$LD_LIBRARY_PATH}
+export PATH=$root/stubs/bin:$PATH
 mkdir -p "$MONO_REGISTRY_PATH" "$ProgramData" "$LOCALAPPDATA" "$CommonProgramFiles"

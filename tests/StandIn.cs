@@ -1,8 +1,8 @@
 /*
  * The start command's stand-in environment (stubs/env.sh) inside the test process: a STANDIN_HOME
- * of its own with Mono's registry and the shell folders, reset before each test. MONO_IOMAP
- * and LD_LIBRARY_PATH come from the run settings that the project writes, since Mono reads them
- * at its start.
+ * of its own with Mono's registry, the shell folders and the stubs/bin programs on PATH, reset
+ * before each test. MONO_IOMAP and LD_LIBRARY_PATH come from the run settings that the project
+ * writes, since Mono reads them at its start.
  */
 using System;
 using System.Diagnostics;
@@ -24,6 +24,11 @@ namespace QBConnectivityTool.Tests
 
         static StandIn()
         {
+            string root = Path.GetDirectoryName(typeof(StandIn).Assembly.Location);
+            while (!Directory.Exists(Path.Combine(root, "stubs")))
+            {
+                root = Path.GetDirectoryName(root);
+            }
             Home = Path.Combine(Path.GetTempPath(), "standin-tests-" + Process.GetCurrentProcess().Id);
             ProgramData = Path.Combine(Home, "ProgramData");
             LocalAppData = Path.Combine(Home, "LocalAppData");
@@ -33,6 +38,7 @@ namespace QBConnectivityTool.Tests
             Environment.SetEnvironmentVariable("ProgramData", ProgramData);
             Environment.SetEnvironmentVariable("LOCALAPPDATA", LocalAppData);
             Environment.SetEnvironmentVariable("CommonProgramFiles", Path.Combine(Home, "CommonProgramFiles"));
+            Environment.SetEnvironmentVariable("PATH", Path.Combine(Path.Combine(root, "stubs"), "bin") + ":" + Environment.GetEnvironmentVariable("PATH"));
             Directory.CreateDirectory(Home);
             Directory.SetCurrentDirectory(Home);
             Logger.Log("Tests start in " + Home);
@@ -53,6 +59,10 @@ namespace QBConnectivityTool.Tests
                 {
                     Directory.Delete(folder, true);
                 }
+            }
+            foreach (string file in new[] { "outbox.txt", "opened.txt" })
+            {
+                File.Delete(Path.Combine(Home, file));
             }
             Directory.CreateDirectory(ProgramData);
             Directory.CreateDirectory(LocalAppData);
@@ -88,6 +98,12 @@ namespace QBConnectivityTool.Tests
         public static string CompanyFile(string path)
         {
             return CreateFile(path, "company").Replace('/', '\\');
+        }
+
+        public static string ReadFile(string name)
+        {
+            string path = Path.Combine(Home, name);
+            return File.Exists(path) ? File.ReadAllText(path) : "";
         }
 
         /// <summary>

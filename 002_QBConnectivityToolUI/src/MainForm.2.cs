@@ -812,7 +812,7 @@ namespace QBConnectivityToolUI
             {
                 // Opens the database startup log in Notepad; if the launch fails, the failure is
                 // only logged.
-                System.Diagnostics.Process.Start("notepad.exe", m_StartupLogFilePath);
+                System.Diagnostics.Process.Start("notepad.exe", "\"" + m_StartupLogFilePath + "\"");
             }
             catch (Exception ex)
             {
