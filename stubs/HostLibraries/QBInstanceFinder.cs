@@ -73,15 +73,16 @@ namespace QBInstanceFinder
                 foreach (string name in installations.GetSubKeyNames())
                 {
                     int major;
-                    RegistryKey key = installations.OpenSubKey(name);
-                    if (!name.EndsWith(".0") || !int.TryParse(name.Substring(0, name.Length - 2), out major)
-                        || key.GetValue("ExePath") == null || (newest != null && newest.majorVersion >= major))
+                    if (name.EndsWith(".0") && int.TryParse(name.Substring(0, name.Length - 2), out major)
+                        && (newest == null || major > newest.majorVersion))
                     {
-                        continue;
+                        RegistryKey key = installations.OpenSubKey(name);
+                        if (key.GetValue("ExePath") != null)
+                        {
+                            newest = new InstanceInfo((string)key.GetValue("ExePath"), major,
+                                Convert.ToInt32(key.GetValue("ReleaseNumber", 0)), (string)key.GetValue("Flavor", ""));
+                        }
                     }
-
-                    newest = new InstanceInfo((string)key.GetValue("ExePath"), major,
-                        Convert.ToInt32(key.GetValue("ReleaseNumber", 0)), (string)key.GetValue("Flavor", ""));
                 }
             }
 
