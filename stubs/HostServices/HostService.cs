@@ -4,12 +4,14 @@
  *   decimal line and gets the database server's port for that version back as a decimal line;
  * - the database server, on that port, which accepts connections.
  * The port is worked out as the tool's own GetDBPort does, from the [QBDBPortFinder] section of
- * QBGlobalAppConfig.INI in the common application data folder (%ProgramData%), or its defaults.
+ * QBGlobalAppConfig.INI in the common application data folder (%ProgramData%), or its defaults,
+ * with the tool's own INI reader.
  */
 using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Runtime.InteropServices;
 using System.Threading;
 
 namespace HostServices
@@ -18,6 +20,12 @@ namespace HostServices
     {
         public const int PORT_FINDER_PORT = 8019;
         private const int DEFAULT_PORT_SETTING = 32;
+
+        /// <summary>
+        /// The INI reader the tool reads the same settings with: stubs/native/QBUtilities.c.
+        /// </summary>
+        [DllImport("QBUtilities")]
+        private static extern uint _UtilGetPrivateProfileInt(string app, string key, int defaultValue, string file, string sourceFile, int line);
 
         private readonly TcpListener m_Listener;
         private readonly Func<string, string> m_Answer;
@@ -96,8 +104,8 @@ namespace HostServices
             {
                 string iniFile = Path.Combine(Path.Combine(Environment.GetEnvironmentVariable("ProgramData") ?? "", "Intuit"), "Quickbooks");
                 iniFile = Path.Combine(iniFile, "QBGlobalAppConfig.INI");
-                int startPort = PortSetting(iniFile, "StartPortNumber");
-                int range = PortSetting(iniFile, "Range");
+                int startPort = (int)_UtilGetPrivateProfileInt("QBDBPortFinder", "StartPortNumber", DEFAULT_PORT_SETTING, iniFile, "", 0);
+                int range = (int)_UtilGetPrivateProfileInt("QBDBPortFinder", "Range", DEFAULT_PORT_SETTING, iniFile, "", 0);
                 return range > 0 ? startPort + (version - 19) * range : startPort;
             }
             switch (version)
@@ -107,28 +115,6 @@ namespace HostServices
                 case 16: return 10160;
                 default: return 0;
             }
-        }
-
-        private static int PortSetting(string iniFile, string key)
-        {
-            if (File.Exists(iniFile))
-            {
-                bool inSection = false;
-                foreach (string line in File.ReadAllLines(iniFile))
-                {
-                    string text = line.Trim();
-                    int equals = text.IndexOf('=');
-                    if (text.StartsWith("["))
-                    {
-                        inSection = text.Equals("[QBDBPortFinder]", StringComparison.OrdinalIgnoreCase);
-                    }
-                    else if (inSection && equals > 0 && text.Substring(0, equals).Trim().Equals(key, StringComparison.OrdinalIgnoreCase))
-                    {
-                        return int.Parse(text.Substring(equals + 1).Trim());
-                    }
-                }
-            }
-            return DEFAULT_PORT_SETTING;
         }
     }
 }
