@@ -202,8 +202,12 @@ namespace QBConnectivityTool.Tests
                     ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog)).Text = "other.qbw";
                     ((Button)typeof(FileDialog).GetField("openSaveButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog)).PerformClick();
                 }).Click("CompanyFileBrowseButton");
-                Assert.Equal(chosenFile, tool.Text("CompanyFileTextBox"));
+                // The box takes the Windows form that the rest of the tool reads, and the file tests.
+                Assert.Equal(chosenFile.Replace('/', '\\'), tool.Text("CompanyFileTextBox"));
                 Assert.Equal(chosenFile, File.ReadAllText(Path.Combine(StandIn.Work, "QBConnectivity.ini")));
+                tool.Click("TestConnectivityButton");
+                Assert.True(tool.Form.Enabled);
+                Assert.Equal("Folder Not Shared", tool.Text("ComFileDirSharedValue"));
             }
         }
 

@@ -855,7 +855,7 @@ namespace QBConnectivityToolUI
                     openCompanyFileDialog.FileName = "";
                     openCompanyFileDialog.InitialDirectory = CompanyFileTextBox.Text;
                     openCompanyFileDialog.ShowDialog();
-                    CompanyFileTextBox.Text = openCompanyFileDialog.FileName;
+                    CompanyFileTextBox.Text = openCompanyFileDialog.FileName.Replace("/", "\\");
                 }
                 else if (File.Exists(CompanyFileTextBox.Text))
                 {
@@ -863,14 +863,14 @@ namespace QBConnectivityToolUI
                     openCompanyFileDialog.InitialDirectory = fileinfo.DirectoryName;
                     openCompanyFileDialog.FileName = fileinfo.FullName;
                     openCompanyFileDialog.ShowDialog();
-                    CompanyFileTextBox.Text = openCompanyFileDialog.FileName;
+                    CompanyFileTextBox.Text = openCompanyFileDialog.FileName.Replace("/", "\\");
                 }
                 else if (CompanyFileTextBox.Text.Trim().Equals(""))
                 {
                     openCompanyFileDialog.FileName = "";
                     openCompanyFileDialog.InitialDirectory = System.IO.Directory.GetCurrentDirectory();
                     openCompanyFileDialog.ShowDialog();
-                    CompanyFileTextBox.Text = openCompanyFileDialog.FileName;
+                    CompanyFileTextBox.Text = openCompanyFileDialog.FileName.Replace("/", "\\");
                 }
 
                 else
@@ -879,7 +879,7 @@ namespace QBConnectivityToolUI
                     openCompanyFileDialog.FileName = "";
                     openCompanyFileDialog.InitialDirectory = System.IO.Directory.GetCurrentDirectory();
                     openCompanyFileDialog.ShowDialog();
-                    CompanyFileTextBox.Text = openCompanyFileDialog.FileName;
+                    CompanyFileTextBox.Text = openCompanyFileDialog.FileName.Replace("/", "\\");
                     return;
                 }
 
