@@ -64,9 +64,10 @@ namespace QBConnectivity_Common
 			{
 				// Reopening the file on every call costs more but leaves no handle held between
 				// entries.
-				SW = File.AppendText(logFileName);
-				SW.WriteLine(now() + logMsg);
-				SW.Close();
+				using (SW = File.AppendText(logFileName))
+				{
+					SW.WriteLine(now() + logMsg);
+				}
 			}
 			catch (Exception ex)
 			{
@@ -76,10 +77,11 @@ namespace QBConnectivity_Common
 				{
 					try 
 					{
-						StreamWriter newSW = File.CreateText(logFileName);
-						newSW.WriteLine("QBConectivityTool Log");
-						newSW.WriteLine("------------------");
-						newSW.Close();
+						using (StreamWriter newSW = File.CreateText(logFileName))
+						{
+							newSW.WriteLine("QBConectivityTool Log");
+							newSW.WriteLine("------------------");
+						}
 						InitializeLogFile();
 					} catch {} 
 				}
@@ -132,9 +134,10 @@ namespace QBConnectivity_Common
 					// backup.
 					File.Copy(logFileName, oldLogFileName, true);
 				}
-                SW = File.CreateText(logFileName);
-                SW.WriteLine("\r\n\r\nLog file initialized at " + nowLong() );
-				SW.Close();
+                using (SW = File.CreateText(logFileName))
+                {
+                    SW.WriteLine("\r\n\r\nLog file initialized at " + nowLong() );
+                }
 			}
 			catch {}
 		}
