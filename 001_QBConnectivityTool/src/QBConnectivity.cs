@@ -385,7 +385,7 @@ namespace QBConnectivityTool
         /// <param name="lpBuffer">OUT param: UNC path buffer</param>
         /// <param name="lpBufferSize">Buffer size</param>
         /// <returns></returns>
-        [DllImport("mpr.dll")]
+        [DllImport("mpr.dll", CharSet = CharSet.Auto)]
         static extern Int32 WNetGetUniversalName(string lpLocalPath,
                                                  Int32 dwInfoLevel,
                                                  ref UNIVERSAL_NAME_INFO lpBuffer,
@@ -1871,12 +1871,13 @@ namespace QBConnectivityTool
                         int port = Int32.Parse(p);
 
                         // Each configured allowed port is compared with every port to check, and a
-                        // match is logged.
+                        // match is logged and added to the blocked list.
                         foreach (int tocheck in portsToCheck)
                         {
                             if (port == tocheck)
                             {
                                 Logger.Log("Port " + tocheck + " is blocked");
+                                blockedPorts.Add(tocheck);
                                 break;
                             }
                         }
@@ -2204,11 +2205,8 @@ namespace QBConnectivityTool
 
             try
             {
-                // Writes the given port into the shared static, so after AddPortFirewall adds the
-                // DB port, m_PortFinderPort holds m_DBPort.
-                m_PortFinderPort = portNum;
                 port.Name = portName;
-                port.Port = m_PortFinderPort;
+                port.Port = portNum;
                 // The rule is open to all addresses and any IP version, and it is added to the
                 // profile's globally open ports.
                 port.Scope = NET_FW_SCOPE_.NET_FW_SCOPE_ALL;
@@ -2234,6 +2232,7 @@ namespace QBConnectivityTool
         {
             Logger.Log("Adding Port Exceptions to Windows Firewall...");
             bool retVal = true;
+            bool allAdded = true;
             summary = "";
 
             try
@@ -2253,6 +2252,7 @@ namespace QBConnectivityTool
                     else
                     {
                         // Only failures go into summary; successes are just logged.
+                        allAdded = false;
                         summary += string.Format(appExceptionFailed, "Port", QB_FILE_MONITOR_SERVICE);
                         summary += "\n";
                         Logger.Log("Adding firewall Port exceptions failed for QBCFMonitorService");
@@ -2263,8 +2263,8 @@ namespace QBConnectivityTool
                 //We always try to configure exception for QBDBMgrN for all verions - 2007 and up
                 retVal = AddPort(m_DBPort, QB_DBMGR_TCP, NET_FW_IP_PROTOCOL_.NET_FW_IP_PROTOCOL_TCP);
 
-                // retVal is overwritten by the DB port call, so the returned value reports that
-                // call alone, while summary lists every failure.
+                // retVal now reports the DB port call; allAdded keeps a port finder failure, and
+                // summary lists every failure.
                 if (retVal)
                 {
                     Logger.Log("Adding firewall Port exceptions successful for QBDBMgrN");
@@ -2289,7 +2289,7 @@ namespace QBConnectivityTool
                 retVal = false;
             }
 
-            return retVal;
+            return retVal && allAdded;
         }
 
         /// <summary>
@@ -2350,6 +2350,7 @@ namespace QBConnectivityTool
         {
             Logger.Log(" Entering method to AddApplicationFirewall method. Parameter: ExePath =" + exePath);
             bool retVal = true;
+            bool allAdded = true;
             summary = "";
 
             try
@@ -2369,6 +2370,7 @@ namespace QBConnectivityTool
                     else
                     {
                         // For program apps, only failures are added to summary.
+                        allAdded = false;
                         summary += string.Format(appExceptionFailed, "Application", app.appName);
                         summary += "\n";
                         Logger.Log("Adding Application exception to  firewall failed! Summary :" + summary);
@@ -2399,6 +2401,7 @@ namespace QBConnectivityTool
                     }
                     else
                     {
+                        allAdded = false;
                         summary += string.Format(appExceptionFailed, "Application", app.appName);
                         summary += "\n";
                         Logger.Log("Adding Application exception to  firewall failed! Summary :" + summary);
@@ -2413,7 +2416,7 @@ namespace QBConnectivityTool
             }
 
             Logger.Log("Returning True from AddApplicationFirewall method");
-            return retVal;
+            return retVal && allAdded;
         }
 
         /// <summary>
@@ -2661,7 +2664,7 @@ namespace QBConnectivityTool
                     // Reading Status for a service that does not exist throws
                     // InvalidOperationException, which the outer catch logs before the method
                     // returns QB_Unknown.
-                    ServiceController serverController = new ServiceController("QBCFMonitorService");
+                    using (ServiceController serverController = new ServiceController("QBCFMonitorService"))
                     if (serverController != null)
                     {
                         // The monitor service must be Running or Stopped; paused or pending states
@@ -2682,7 +2685,7 @@ namespace QBConnectivityTool
                                     // One service name per version, e.g. QuickBooksDB28. A missing
                                     // one throws when Status is read, and the inner catch moves on
                                     // to the next version.
-                                    ServiceController DBController = new ServiceController("QuickBooksDB" + version);
+                                    using (ServiceController DBController = new ServiceController("QuickBooksDB" + version))
                                     if (DBController != null)
                                     {
                                         if (DBController.Status == ServiceControllerStatus.Running
@@ -3132,6 +3135,7 @@ namespace QBConnectivityTool
             catch (Exception e)
             {
                 Logger.Log("Exception while checking if Applications are already defined", e);
+                return false;
             }
 
             return true;
