@@ -64,6 +64,11 @@ namespace QBConnectivityTool.Tests
                 tool.Click("TestConnectivityButton");
                 Assert.Equal("Not Reachable", tool.Text("PortServiceValue"));
                 Assert.Equal("Not Reachable", tool.Text("DbServiceStatusValue"));
+
+                // A path with no backslash, as this machine writes it, is tested to the end.
+                TestFile(tool, companyFile.Replace('\\', '/'));
+                Assert.True(tool.Form.Enabled);
+                Assert.Equal("Readable/Writable", tool.Text("diraccessValue"));
                 Assert.Empty(tool.Messages);
             }
         }

@@ -382,15 +382,23 @@ namespace QBConnectivityToolUI
 
             // An IP address typed as the server name would otherwise reach the service checks as
             // hostName. This lookup replaces it with the short name, so an address that resolves
-            // to "pc1.example.local" gives "pc1".
+            // to "pc1.example.local" gives "pc1"; when it fails, the address stays and the reverse
+            // lookup below reports the failure.
             if (IsIPAddressString(hostName))
             {
-                // we are getting local host prefix when we are passing Ip here. This is a workaround.
-                IPHostEntry hostEntry = Dns.GetHostByAddress(hostName);
-                string lHostName = hostEntry.HostName;
+                try
+                {
+                    // we are getting local host prefix when we are passing Ip here. This is a workaround.
+                    IPHostEntry hostEntry = Dns.GetHostByAddress(hostName);
+                    string lHostName = hostEntry.HostName;
 
-                string[] arrHostnames = lHostName.Split('.');
-                hostName = arrHostnames[0];
+                    string[] arrHostnames = lHostName.Split('.');
+                    hostName = arrHostnames[0];
+                }
+                catch (Exception e)
+                {
+                    Logger.Log("Exception while getting Host entry for " + hostName, e);
+                }
             }
 
 
@@ -477,8 +485,10 @@ namespace QBConnectivityToolUI
                 // folder is writable (getFileMode).
                 bool fileOpenTest = conn.CheckQBFileConnectivity(tempFilePath, m_InstallDir, out fileOpen, out fileOpenStatus, out getFileMode);
                 // Keeps the folder part of the path, so "\\server1\Data\co.qbw" gives
-                // "\\server1\Data". This is the folder that FixPermission gets below.
-                m_CFDirPath = tempFilePath.Substring(0, tempFilePath.LastIndexOf("\\"));
+                // "\\server1\Data"; a path without a backslash gets its folder from the full
+                // path. This is the folder that FixPermission gets below.
+                int folderEnd = tempFilePath.LastIndexOf("\\");
+                m_CFDirPath = folderEnd >= 0 ? tempFilePath.Substring(0, folderEnd) : Path.GetDirectoryName(Path.GetFullPath(tempFilePath));
 
                 Logger.Log("TEST FILE CONNECTIVITY - Checking Company File Directory permissions");
                 // An unwritable folder counts as a problem and a fix is tried at once.
@@ -951,10 +961,6 @@ namespace QBConnectivityToolUI
 
 
                 this.ScanTabScanButton.Enabled = true;
-                System.IO.Directory.SetCurrentDirectory(m_InstallDir);
-                Cursor.Current = Cursors.Default;
-                this.Enabled = true;
-
 
                 //We need only show share for those folders which are not shared, so if no folders are there to share disable share
                 if (FoldersToShare.Count == 0)
@@ -975,8 +981,11 @@ namespace QBConnectivityToolUI
             }
             finally
             {
-                // The finally block records elapsed seconds on every exit, including the early
-                // return for an empty folder list and the exception path.
+                // The finally block gives the window back and records elapsed seconds on every
+                // exit, including the early return for an empty folder list and the exception path.
+                Cursor.Current = Cursors.Default;
+                this.Enabled = true;
+                System.IO.Directory.SetCurrentDirectory(m_InstallDir);
                 DateTime endTime = DateTime.Now;
                 TimeSpan diffTimeSpan = endTime - startTime;
                 m_Tracker.TimeTaken = diffTimeSpan.TotalSeconds.ToString();

@@ -59,7 +59,7 @@ namespace QBConnectivityToolUI
 							Logger.Log(logString);
 							MessageBox.Show(this,"Application will not run as it is not running with Admin previleges. Please login as administrator and run the Application.", QB_TOOL_TITLE, MessageBoxButtons.OK, MessageBoxIcon.Information);
 							this.Close ();
-							break;
+							return (false);
 						case TOKEN_ELEVATION_TYPE.TokenElevationTypeFull:
 							logString = "UAC is enabled and running as elevated";
 							break;
@@ -68,7 +68,7 @@ namespace QBConnectivityToolUI
 							Logger.Log(logString);
 							MessageBox.Show(this,"Application will not run as it is not running with Admin previleges. Please run the application with admin previleges", QB_TOOL_TITLE, MessageBoxButtons.OK, MessageBoxIcon.Information);
 							this.Close ();
-							break;
+							return (false);
 					}
 					Logger.Log(logString);
 				}
@@ -89,6 +89,7 @@ namespace QBConnectivityToolUI
 				// runs with unknown rights.
 				Logger.Log("Exception while checking for Admin previleges",ex);
 				this.Close();
+				return (false);
 			}
 			return (true);
 		}
