@@ -798,10 +798,10 @@ namespace QBConnectivityToolUI
             {
                 Logger.Log("Exception trying to fix file open status : " + ex.ToString());
                 Logger.Log("\n**********REPAIR FILE OPEN STATUS - ABORTED"); 
-                // If a fix call throws, the retest is skipped and the open status after the repair
-                // is recorded as failed.
+                // If a fix call throws, the retest is skipped, the open status after the repair
+                // is recorded as failed, and the caller records the repair as not fixed.
                 m_Tracker.FileOpenStatusAfter = (int)Status.Failed;
-                
+                throw;
             }
         }
 
@@ -1209,12 +1209,12 @@ namespace QBConnectivityToolUI
 
                         }
 
-                        // A result row is marked shared when its path contains the shared folder's
-                        // key as a substring. Column 3 holds the share status text.
+                        // A result row is marked shared when its path is the shared folder's key
+                        // or lies under it. Column 3 holds the share status text.
                         foreach (ListViewItem lvi in scanResultsView.Items)
                         {
                             string itemPath = lvi.SubItems[0].Text;
-                            if (shared && itemPath.Contains(kvp.Key))
+                            if (shared && (itemPath == kvp.Key || itemPath.StartsWith(kvp.Key.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar)))
                             {
                                 lvi.ForeColor = Color.Green;
                                 lvi.SubItems[3].Text = FOLDER_SHARED;

@@ -283,25 +283,25 @@ namespace QBConnectivityToolUI
                 File.Delete(INI_TEMP);
                 string line;
                 string firstChar;
-                TextWriter writer = new StreamWriter(INI_TEMP);
-                StreamReader reader = new StreamReader(filePath);
-                while ((line = reader.ReadLine()) != null)
+                using (TextWriter writer = new StreamWriter(INI_TEMP))
+                using (StreamReader reader = new StreamReader(filePath))
                 {
-                    try
+                    while ((line = reader.ReadLine()) != null)
                     {
-                        firstChar = line.Substring(0, 1);
-                        if (firstChar != searchText)
+                        try
                         {
-                            writer.WriteLine(line);
+                            firstChar = line.Substring(0, 1);
+                            if (firstChar != searchText)
+                            {
+                                writer.WriteLine(line);
+                            }
+                        }
+                        catch (Exception ex)
+                        {
+                            Logger.Log("Exception in DeletinFile " + ex);
                         }
                     }
-                    catch (Exception ex)
-                    {
-                        Logger.Log("Exception in DeletinFile " + ex);
-                    }
                 }
-                writer.Close();
-                reader.Close();
                 File.Delete(filePath);
                 File.Move(INI_TEMP, filePath);
             }
@@ -465,6 +465,12 @@ namespace QBConnectivityToolUI
                 }
                 try
                 {
+                    // A path on a mapped network drive is judged by its network (UNC) form.
+                    System.Text.StringBuilder uncFolderPath = new System.Text.StringBuilder("");
+                    if (QBConnectivity.GetUncPathFromLocalPath(path, uncFolderPath) == (int)QBConnectivity.QBConnectivityReturnCodes.Success && uncFolderPath.Length > 0)
+                    {
+                        path = uncFolderPath.ToString();
+                    }
                     if (path.StartsWith("\\\\"))
                     {
                         if (path.Length > 2)
@@ -516,6 +522,7 @@ namespace QBConnectivityToolUI
                 string hostName = Dns.GetHostName();
                 IPHostEntry hostEntry = Dns.GetHostByName(hostName);
                 IPAddress[] addresses = hostEntry.AddressList;
+                isLocal = IPAddress.IsLoopback(IPAddress.Parse(ipAddress));
                 for (int index = 0; index < addresses.Length; index++)
                 {
                     if (ipAddress.CompareTo(addresses[index].ToString()) == 0)
@@ -702,7 +709,7 @@ namespace QBConnectivityToolUI
                             {
                                 firewallHelpURL.Text += "\n";
                             }
-                            links.Add(firewallHelpURL.Text.Length, firewallName.Length, firewallName);
+                            links.Add(firewallHelpURL.Text.Length, firewallName.Trim().Length, firewallName);
                             firewallHelpURL.Text += firewallName.Trim();
                         }
                         firewallHelpURL.Visible = true;
@@ -721,7 +728,6 @@ namespace QBConnectivityToolUI
                 Logger.Log("No third party firewall detected");
                 firewallHelpURL.Visible = false;
                 m_Tracker.ThirdPartyFirewall = "None";
-                m_Tracker.ProblemFound = 0;
             }
             FirewallToolTip.SetToolTip(PopThirdPartyFWallLabel, firewallToolTipText);
         }
@@ -732,14 +738,16 @@ namespace QBConnectivityToolUI
             {
                 return false;
             }
-            RegistryKey uacKey = Registry.LocalMachine.OpenSubKey(UAC_REGISTRY);
-            if (uacKey == null)
+            using (RegistryKey uacKey = Registry.LocalMachine.OpenSubKey(UAC_REGISTRY))
             {
-                return false;
-            }
-            if ((int)uacKey.GetValue(UAC_KEY) == 1)
-            {
-                return true;
+                if (uacKey == null)
+                {
+                    return false;
+                }
+                if ((int)uacKey.GetValue(UAC_KEY) == 1)
+                {
+                    return true;
+                }
             }
             return false;
         }
