@@ -9,7 +9,7 @@
 #   opened.txt           the pages and files that stubs/bin/iexplore.exe and notepad.exe were asked to open
 #   webservice/          the uploads and usage records of the web service stand-in
 root=$(cd "$(dirname "${BASH_SOURCE[0]}")/.." && pwd)
-tool_bin=$root/002_QBConnectivityToolUI/bin/Debug/net48
+tool_bin=$root/QBConnectivityToolUI/bin/Debug/net48
 export STANDIN_HOME=${STANDIN_HOME:-$root/.standin}
 export MONO_REGISTRY_PATH=$STANDIN_HOME/registry
 export ProgramData=$STANDIN_HOME/ProgramData
