@@ -47,9 +47,7 @@ namespace QBConnectivityTool
         /// </summary>
         private const int MAX_APP_FOR_EXCEPTION = 15;       // Maximum App for which, we need to add firewall exception
         /// <summary>
-        /// Serves as the exclusive bound for the log-com-N and log-app-N keys (1 to 9). It is also
-        /// subtracted from the version for Enterprise log folders in GetLogFileLoc and passed as
-        /// the line-number argument in GetDBPort.
+        /// Serves as the exclusive bound for the log-com-N and log-app-N keys (1 to 9).
         /// </summary>
         private const int MAX_LOGS = 10;                    // Maximum Log files we expect
         /// <summary>
@@ -545,8 +543,8 @@ namespace QBConnectivityTool
                     if (appException.appName.Length > 0 && appException.exeName.Length > 0)
                     {
                         m_ProgApps.Add(appException);
-                        Logger.Log("Defining exception(firewall) for app in Init Method: Name :" + appException.appName.ToString()
-                        + "AppException Exe Name =" + appException.exeName.ToString());
+                        Logger.Log("Defining exception(firewall) for app in Init Method: Name :" + appException.appName
+                        + "AppException Exe Name =" + appException.exeName);
                     }
                 }
 
@@ -573,8 +571,8 @@ namespace QBConnectivityTool
                     if (appException.appName.Length > 0 && appException.exeName.Length > 0)
                     {
                         m_CFApps.Add(appException);
-                        Logger.Log("Defining exception(firewall) for app in Init Method: Name :" + appException.appName.ToString()
-                        + "AppException Exe Name =" + appException.exeName.ToString());
+                        Logger.Log("Defining exception(firewall) for app in Init Method: Name :" + appException.appName
+                        + "AppException Exe Name =" + appException.exeName);
                     }
                 }
                 
@@ -634,11 +632,11 @@ namespace QBConnectivityTool
             Logger.Log("GetLogFileLoc Method Parameters: QBProductVersion = " + QBProductVersion);
 
             // Depends on GetInstallationType having set m_InstallType. For Enterprise the folder
-            // version is lowered by MAX_LOGS, so 28 becomes 18 and the folder ends in "18.0". Any
+            // version is lowered by 10, so 28 becomes 18 and the folder ends in "18.0". Any
             // other type, including the default QB_Unknown, keeps the version unchanged.
             if (m_InstallType == QBInstallationType.QB_Enterprise)
             {
-                QBProductVersion = QBProductVersion - MAX_LOGS;
+                QBProductVersion = QBProductVersion - 10;
             }
 
             // Both out values are set to empty before any early return, so a caller always gets
@@ -713,7 +711,7 @@ namespace QBConnectivityTool
                     {
                         logFilesList += file.FullName;
                         logFilesList += ";";
-                        Logger.Log("Log Files list = " + file.FullName.ToString());
+                        Logger.Log("Log Files list = " + file.FullName);
                     }
                 }
                 catch (Exception e)
@@ -735,7 +733,7 @@ namespace QBConnectivityTool
                     {
                         logFilesList += file.FullName;
                         logFilesList += ";";
-                        Logger.Log("Log Files list = " + file.FullName.ToString());
+                        Logger.Log("Log Files list = " + file.FullName);
                     }
                 }
                 catch (Exception e)
@@ -842,7 +840,7 @@ namespace QBConnectivityTool
             // Despite the name, the result is the full path of the monitor service executable, and
             // callers take its DirectoryName. It is empty when nothing is found.
             string szCFPath = "";
-            StringBuilder culocalAppData = new StringBuilder(260);   //QB 2008 E & R (Vista & Higher)
+            StringBuilder commonFilesFolder = new StringBuilder(260);   //QB 2008 E & R (Vista & Higher)
             try
             {
                 // The branch depends only on whether the registry key exists. If the key is there
@@ -880,11 +878,11 @@ namespace QBConnectivityTool
                     // Fallback: the shell folder chosen by 0x2B plus a fixed subfolder. Because
                     // the appended text ends with a backslash, the branch below that appends
                     // without a separator is the one taken.
-                    SHGetFolderPath(IntPtr.Zero, 0x2B, IntPtr.Zero, 0, culocalAppData);
-                    if (culocalAppData.Length > 0)
+                    SHGetFolderPath(IntPtr.Zero, 0x2B, IntPtr.Zero, 0, commonFilesFolder);
+                    if (commonFilesFolder.Length > 0)
                     {
-                        culocalAppData.Append(@"\Intuit\QuickBooks\"); //QB 2008 E & R (Vista & Higher)
-                        szCFPath = culocalAppData.ToString();
+                        commonFilesFolder.Append(@"\Intuit\QuickBooks\"); //QB 2008 E & R (Vista & Higher)
+                        szCFPath = commonFilesFolder.ToString();
 
                         if (szCFPath.Length > 0)
                         {
@@ -1177,7 +1175,6 @@ namespace QBConnectivityTool
 
             if (File.Exists(localPath))
             {
-                FileInfo fi = new FileInfo(localPath);
                 try
                 {
                     // Reads both explicit and inherited rules, named as NTAccount. If this throws,
@@ -1353,10 +1350,8 @@ namespace QBConnectivityTool
             Logger.Log("Entered StartMonitorService method. No Parameters");
             bool status = true;
 
-            // The service is opened by name; the ServiceController created on the next line is not
-            // used.
+            // The service is opened by name.
             string serviceName = "QBCFMonitorService";
-            ServiceController serviceController = new ServiceController();
 
             // Create a ServiceController Object
             ServiceController myService = new ServiceController(serviceName);
@@ -1445,7 +1440,7 @@ namespace QBConnectivityTool
                     // A fresh GUID name cannot clash with an existing file, so the test never
                     // overwrites user data in the company folder.
                     string tmpName = Guid.NewGuid().ToString() + ".tmp";
-                    string tmpFilePath = companyFilePath.ToString();
+                    string tmpFilePath = companyFilePath;
                     tmpFilePath = tmpFilePath.Remove(dirPos + 1);
                     tmpFilePath += tmpName;
                     Logger.Log("Checking writability on file " + tmpFilePath);
@@ -1635,8 +1630,8 @@ namespace QBConnectivityTool
             {
                 // "\\srv\share\x.qbw" becomes "srv\share\x.qbw" after the first two characters are
                 // dropped, and the first segment "srv" is the server.
-                string tmpSubStr = companyFilePath.Substring(2);
-                string[] slashSeperatedPath = tmpSubStr.Split('\\');
+                string uncPath = companyFilePath.Substring(2);
+                string[] parts = uncPath.Split('\\');
                 IPHostEntry ipHostEntry = null;
 
                 //
@@ -1645,18 +1640,18 @@ namespace QBConnectivityTool
                 // 2. Get local host name
                 // 3. Compare to see if host name is same
 
-                string ncServerName = slashSeperatedPath[0];
-                Logger.Log("Machine Name/ IP Address is : " + ncServerName);
+                string serverName = parts[0];
+                Logger.Log("Machine Name/ IP Address is : " + serverName);
 
                 // An address string is reverse-resolved and a name is forward-resolved; either way
                 // the entry's AddressList is what gets compared.
-                if (IsIPAddressString(ncServerName))
+                if (IsIPAddressString(serverName))
                 {
-                    ipHostEntry = Dns.GetHostByAddress(ncServerName);
+                    ipHostEntry = Dns.GetHostByAddress(serverName);
                 }
                 else
                 {
-                    ipHostEntry = Dns.GetHostByName(ncServerName);
+                    ipHostEntry = Dns.GetHostByName(serverName);
                 }
 
                 IPAddress[] ipAddressList = ipHostEntry.AddressList;                // For all ip addresses of server
@@ -1720,28 +1715,28 @@ namespace QBConnectivityTool
         private static bool ConvertUNCToLocalPath(ref string companyFileName)
         {
             Logger.Log("Entering ConvertUNCToLocalPath method. Parameter: CompanyFileName = " + companyFileName);
-            string uncname = "";
-            string ncFilename = "";
+            string shareName = "";
+            string pathInShare = "";
             // Only paths that start with a backslash are tried; anything else returns false, and
             // the path is left unchanged.
-            bool bncExist = companyFileName.StartsWith(@"\");
-            if (bncExist)
+            bool isUncPath = companyFileName.StartsWith(@"\");
+            if (isUncPath)
             {
                 try
                 {
-                    // For "\\srv\Data\Co\a.qbw": firstPos is 5 and slashPos is 10, so uncname is
-                    // "Data" and ncFilename is "Co\a.qbw".
+                    // For "\\srv\Data\Co\a.qbw": firstPos is 5 and slashPos is 10, so shareName is
+                    // "Data" and pathInShare is "Co\a.qbw".
                     int firstPos = companyFileName.IndexOf("\\", 2);
                     int slashPos = companyFileName.IndexOf(@"\", firstPos + 1);
-                    uncname = companyFileName.Substring(firstPos + 1, slashPos - firstPos - 1);
-                    ncFilename = companyFileName.Substring(slashPos + 1, companyFileName.Length - slashPos - 1);
+                    shareName = companyFileName.Substring(firstPos + 1, slashPos - firstPos - 1);
+                    pathInShare = companyFileName.Substring(slashPos + 1, companyFileName.Length - slashPos - 1);
 
                     // Escapes backslashes and single quotes, then wraps the name in quotes, so it
                     // forms a valid WQL string literal.
-                    uncname = "'" + uncname.Replace("\\", "\\\\").Replace("'", "\\'") + "'";
+                    shareName = "'" + shareName.Replace("\\", "\\\\").Replace("'", "\\'") + "'";
                     // Win32_Share Type 0 limits the match to disk shares, so printer and special
                     // shares with the same name are ignored.
-                    string selectQuery = "select * from Win32_Share where Type=0 and Name=" + uncname;
+                    string selectQuery = "select * from Win32_Share where Type=0 and Name=" + shareName;
                     Logger.Log("Select Query fired is: " + selectQuery);
                     ObjectQuery queryObject = new SelectQuery(selectQuery);
                     ManagementObjectSearcher searcher = new ManagementObjectSearcher(queryObject);
@@ -1749,14 +1744,14 @@ namespace QBConnectivityTool
 
                     foreach (ManagementObject share in queryResult)
                     {
-                        string fullSharename = "";
+                        string localPath = "";
                         // The first matching share wins: its local Path plus the remaining part,
                         // so a share at D:\Shares\Data gives D:\Shares\Data\Co\a.qbw.
-                        DirectoryInfo unc2local = new DirectoryInfo(share["Path"] as string);
-                        fullSharename = unc2local.FullName;
-                        fullSharename = fullSharename + @"\" + ncFilename;
-                        companyFileName = fullSharename;
-                        Logger.Log("Full share name is: " + fullSharename);
+                        DirectoryInfo shareFolder = new DirectoryInfo(share["Path"] as string);
+                        localPath = shareFolder.FullName;
+                        localPath = localPath + @"\" + pathInShare;
+                        companyFileName = localPath;
+                        Logger.Log("Full share name is: " + localPath);
                         return true;
                     }
                 }
@@ -1816,7 +1811,7 @@ namespace QBConnectivityTool
             if (QBProductVersion >= 19)     // Means QB2009 R4 and up
             {
                 string appName = "";
-                int lineNum = MAX_LOGS;
+                int lineNum = 10;
                 // Both settings default to 32 when missing. The file path comes from
                 // GetPortFinderINI, which is null when the INI does not exist.
                 startPort = _UtilGetPrivateProfileInt("QBDBPortFinder", "StartPortNumber", 32, GetPortFinderINI(), appName, lineNum);
@@ -2163,10 +2158,6 @@ namespace QBConnectivityTool
 
             folderpath = folderpath.Substring(0, pos);
 
-            pos = folderpath.LastIndexOf('\\');
-
-            string folderName = folderpath.Substring(pos + 1);
-
             ShareAndSetFolderPermissions.SetAccessControl4Fodler(folderpath);
             ShareAndSetFolderPermissions.SetAccessControlForCurrentUserForFolder(folderpath);
             return true;
@@ -2307,7 +2298,7 @@ namespace QBConnectivityTool
             // The authorized-application object is created and the profile chosen the same way as
             // in AddPort, outside the try block.
             Type type = Type.GetTypeFromProgID(PROGID_AUTHORIZED_APPLICATION);
-            INetFwAuthorizedApplication port = Activator.CreateInstance(type) as INetFwAuthorizedApplication;
+            INetFwAuthorizedApplication application = Activator.CreateInstance(type) as INetFwAuthorizedApplication;
             INetFwMgr mgr = GetFirewallManager();
             INetFwProfile profile = null;
 
@@ -2324,12 +2315,12 @@ namespace QBConnectivityTool
             {
                 // The rule is enabled for all addresses and IP versions and names the full
                 // executable path; an exception while adding it returns false.
-                port.Name = appName;
-                port.Enabled = true;
-                port.Scope = NET_FW_SCOPE_.NET_FW_SCOPE_ALL;
-                port.IpVersion = NET_FW_IP_VERSION_.NET_FW_IP_VERSION_ANY;
-                port.ProcessImageFileName = exePath;
-                profile.AuthorizedApplications.Add(port);
+                application.Name = appName;
+                application.Enabled = true;
+                application.Scope = NET_FW_SCOPE_.NET_FW_SCOPE_ALL;
+                application.IpVersion = NET_FW_IP_VERSION_.NET_FW_IP_VERSION_ANY;
+                application.ProcessImageFileName = exePath;
+                profile.AuthorizedApplications.Add(application);
             }
             catch (Exception e)
             {
@@ -2559,7 +2550,7 @@ namespace QBConnectivityTool
                 return false;
             }
 
-            Logger.Log("Firewall exception successfully defined! Summary = " + summary.ToString());
+            Logger.Log("Firewall exception successfully defined! Summary = " + summary);
             return retVal;
         }
 
@@ -2752,14 +2743,14 @@ namespace QBConnectivityTool
                 // names starts with a header line and then lists each configured product once, one
                 // per line, whether or not it is installed.
                 names = "List of common firewall applications checked: \n";
-                System.Collections.ArrayList tmp = new System.Collections.ArrayList();
+                System.Collections.ArrayList listedNames = new System.Collections.ArrayList();
                 int count = 0;
 
                 foreach (Firewall firewall in m_firewalls)
                 {
                     // Several INI sections may share one product name with different registry
                     // checks, so names are listed only once.
-                    if (!tmp.Contains(firewall.name))
+                    if (!listedNames.Contains(firewall.name))
                     {
                         if (count > 0)
                         {
@@ -2769,7 +2760,7 @@ namespace QBConnectivityTool
                         count += 1;
 
                         names = names + firewall.name;
-                        tmp.Add(firewall.name);
+                        listedNames.Add(firewall.name);
                     }
                 }
 
@@ -2851,10 +2842,10 @@ namespace QBConnectivityTool
                 {
                     // Addresses are appended to the caller's string, each followed by "\n", and
                     // the string is not cleared first.
-                    IPHostEntry ipaddrs = Dns.GetHostByName(IpOrMachineName);
-                    if (ipaddrs != null)
+                    IPHostEntry hostEntry = Dns.GetHostByName(IpOrMachineName);
+                    if (hostEntry != null)
                     {
-                        foreach (IPAddress ip in ipaddrs.AddressList)
+                        foreach (IPAddress ip in hostEntry.AddressList)
                         {
                             ipAddresses += ip.ToString();
                             ipAddresses += "\n";
@@ -3237,7 +3228,7 @@ namespace QBConnectivityTool
             {
                 // Collects the Description of each registered network card, so WMI adapters can be
                 // matched to them by that text.
-                RegistryKey keyCards = Registry.LocalMachine.OpenSubKey(QBConnectivity.NW_CARDS);
+                RegistryKey keyCards = Registry.LocalMachine.OpenSubKey(NW_CARDS);
 
                 if (keyCards != null)
                 {
@@ -3246,7 +3237,7 @@ namespace QBConnectivityTool
                     {
                         try
                         {
-                            RegistryKey key = Registry.LocalMachine.OpenSubKey(QBConnectivity.NW_CARDS + keyCard);
+                            RegistryKey key = Registry.LocalMachine.OpenSubKey(NW_CARDS + keyCard);
 
                             if (key != null)
                             {
@@ -3254,8 +3245,8 @@ namespace QBConnectivityTool
                                 // inner catch skips that card and keeps going.
                                 if (key.GetValueKind(DESCRIPTION) == RegistryValueKind.String)
                                 {
-                                    netCards.Add((string)key.GetValue(DESCRIPTION));
-                                    Logger.Log("Network Card - " + (string)key.GetValue(DESCRIPTION) + " found");
+                                    netCards.Add(key.GetValue(DESCRIPTION));
+                                    Logger.Log("Network Card - " + key.GetValue(DESCRIPTION) + " found");
                                 }
                             }
                         }
@@ -3283,23 +3274,23 @@ namespace QBConnectivityTool
                 // line, DISABLED is returned instead.
                 retVal = "Network not available";
 
-                foreach (ManagementObject share in objCollection)
+                foreach (ManagementObject adapter in objCollection)
                 {
                     // Only adapters whose description matches a registered card are tested;
                     // virtual adapters with other descriptions are ignored.
-                    if (netCards.Contains(share[DESCRIPTION]))
+                    if (netCards.Contains(adapter[DESCRIPTION]))
                     {
                         // A null NetEnabled cannot be cast to bool; the outer catch logs it, and
                         // the current retVal is returned.
-                        bool state = (bool)share["NetEnabled"];
+                        bool state = (bool)adapter["NetEnabled"];
 
                         if (!state)
                         {
-                            Logger.Log(share[DESCRIPTION] + ": Disabled\n");
-                            retVal = share[DESCRIPTION] + ": Disabled\n";
+                            Logger.Log(adapter[DESCRIPTION] + ": Disabled\n");
+                            retVal = adapter[DESCRIPTION] + ": Disabled\n";
                             // The first disabled card is stored in the shared static, which is
                             // what EnableNetworkAdapter later acts on.
-                            m_disabledCard = (string)share[DESCRIPTION];
+                            m_disabledCard = (string)adapter[DESCRIPTION];
                             return retVal;
                         }
                     }
@@ -3331,17 +3322,17 @@ namespace QBConnectivityTool
                 ManagementClass objSearch = new ManagementClass("Win32_NetworkAdapter");
                 ManagementObjectCollection objCollection = objSearch.GetInstances();
 
-                foreach (ManagementObject share in objCollection)
+                foreach (ManagementObject adapter in objCollection)
                 {
                     // Matches by description and calls the WMI Enable method on each matching
                     // disabled adapter; true means these calls ran without an exception.
-                    if ((string)share[DESCRIPTION] == m_disabledCard)
+                    if ((string)adapter[DESCRIPTION] == m_disabledCard)
                     {
-                        bool state = (bool)share["NetEnabled"];
+                        bool state = (bool)adapter["NetEnabled"];
 
                         if (!state)
                         {
-                            share.InvokeMethod("Enable", null);
+                            adapter.InvokeMethod("Enable", null);
                         }
                     }
                 }
@@ -3378,7 +3369,7 @@ namespace QBConnectivityTool
 
             else
             {
-                retCode = QBConnectivityReturnCodes.Failure; ;
+                retCode = QBConnectivityReturnCodes.Failure;
             }
 
             return retCode;
@@ -3401,18 +3392,18 @@ namespace QBConnectivityTool
             {
                 // Each subkey of the interfaces key is one TCP/IP interface, and each is checked
                 // separately.
-                RegistryKey k1 = Registry.LocalMachine.OpenSubKey(QBConnectivity.TCPIP_INTERFACE_KEY);
+                RegistryKey interfacesKey = Registry.LocalMachine.OpenSubKey(TCPIP_INTERFACE_KEY);
 
-                if (k1 != null)
+                if (interfacesKey != null)
                 {
                     Logger.Log("Opening TCPIP_INTERFACE Registry key successful");
-                    foreach (string key in k1.GetSubKeyNames())
+                    foreach (string key in interfacesKey.GetSubKeyNames())
                     {
                         try
                         {
                             // The subkey is opened with write access, so without enough rights it
                             // throws; that interface is then logged and skipped.
-                            RegistryKey subKey = Registry.LocalMachine.OpenSubKey(QBConnectivity.TCPIP_INTERFACE_KEY + key, true);
+                            RegistryKey subKey = Registry.LocalMachine.OpenSubKey(TCPIP_INTERFACE_KEY + key, true);
 
                             if (subKey != null)
                             {
@@ -3422,9 +3413,9 @@ namespace QBConnectivityTool
                                     // Only REG_MULTI_SZ values are read. A missing value makes
                                     // GetValueKind throw; it is logged, and the UDP check still
                                     // runs.
-                                    if (subKey.GetValueKind(QBConnectivity.TCP_ALLOWED_PORTS) == RegistryValueKind.MultiString)
+                                    if (subKey.GetValueKind(TCP_ALLOWED_PORTS) == RegistryValueKind.MultiString)
                                     {
-                                        string[] value = (string[])subKey.GetValue(QBConnectivity.TCP_ALLOWED_PORTS);
+                                        string[] value = (string[])subKey.GetValue(TCP_ALLOWED_PORTS);
 
                                         if (value != null)
                                         {
@@ -3455,7 +3446,7 @@ namespace QBConnectivityTool
                                 }
                                 catch (Exception)
                                 {
-                                    Logger.Log("Unable to get TcpIp(tcp) entries for the keys=" + QBConnectivity.TCPIP_INTERFACE_KEY + key);
+                                    Logger.Log("Unable to get TcpIp(tcp) entries for the keys=" + TCPIP_INTERFACE_KEY + key);
                                 }
 
                                 //PortAllownedCode - UDP
