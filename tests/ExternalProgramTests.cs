@@ -75,7 +75,7 @@ namespace QBConnectivityTool.Tests
             {
                 using (ToolWindow tool = ToolWindow.Start())
                 {
-                    tool.ClickLink("linkLabel1");
+                    tool.ClickLink("helpLinkLabel");
                     tool.ClickLink("liveCommunityLinkLabel");
                     tool.ClickLink("updateToolLinkLabel");
                     tool.ClickLink("firewallHelpURL");

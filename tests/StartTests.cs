@@ -1,5 +1,5 @@
 /*
- * The start of the window on this machine (QB_Load): the installation and the machine's state it
+ * The start of the window on this machine (MainForm_Load): the installation and the machine's state it
  * shows, its refusals, the state it keeps between starts, and the parts of the company file tab
  * that need no test run: the hosting-server mode, the network picker and ping, the log tab and
  * the folding rows.
@@ -83,7 +83,7 @@ namespace QBConnectivityTool.Tests
                 Assert.Equal("None", tool.Text("PopThirdPartyFWallValue"));
                 Assert.False(tool.Shown("firewallHelpURL"));
                 Assert.Equal("Hosting Off", tool.Text("MUhostingModeValue"));
-                Assert.DoesNotContain(tool.Get<TabPage>("ScanFoldersTab"), tool.Get<TabControl>("Scan").TabPages.Cast<TabPage>());
+                Assert.DoesNotContain(tool.Get<TabPage>("ScanFoldersTab"), tool.Get<TabControl>("MainTabControl").TabPages.Cast<TabPage>());
             }
         }
 

@@ -85,7 +85,7 @@ namespace QBConnectivityTool.Tests
 
         public void SelectTab(string tabPage)
         {
-            Get<TabControl>("Scan").SelectedTab = Get<TabPage>(tabPage);
+            Get<TabControl>("MainTabControl").SelectedTab = Get<TabPage>(tabPage);
             Application.DoEvents();
         }
 

@@ -153,7 +153,7 @@ namespace QBConnectivityToolUI
                 if (tempFilePath.StartsWith("\\\\"))
                 {
                     //host and IP 
-                    string hostIP = "";
+                    string uncPath = "";
 
                     // A path made only of the two backslashes has no host part, so it gets the
                     // invalid network path message instead of a lookup.
@@ -163,12 +163,12 @@ namespace QBConnectivityToolUI
                         // We will get the host name and IP from the file name now
                         try
                         {
-                            // Example: "\\server1\Data\co.qbw" gives hostIP "server1\Data\co.qbw",
+                            // Example: "\\server1\Data\co.qbw" gives uncPath "server1\Data\co.qbw",
                             // and split[0] is "server1", the part that is resolved.
-                            hostIP = tempFilePath.Substring(2);
+                            uncPath = tempFilePath.Substring(2);
 
                             //We will always get the hst name in the split[0]
-                            string[] split = hostIP.Split('\\');
+                            string[] split = uncPath.Split('\\');
                             IPHostEntry hostEntry = null;
                             // An IP literal is resolved with a reverse lookup and a name with a
                             // forward lookup. Both give an IPHostEntry whose HostName and first
@@ -207,8 +207,8 @@ namespace QBConnectivityToolUI
                         {
                             // split is computed again because the locals of the try block are out
                             // of scope here. The message names only the host part of the path.
-                            hostIP = tempFilePath.Substring(2);
-                            string[] split = hostIP.Split('\\');
+                            uncPath = tempFilePath.Substring(2);
+                            string[] split = uncPath.Split('\\');
                             Logger.Log("Exception while getting Host entry for " + split[0]);
                             MessageBox.Show(this, "Could not find the host entry for " + split[0] + ". Check the host name and try again.", QB_TOOL_TITLE,
                             MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -475,15 +475,15 @@ namespace QBConnectivityToolUI
             // because only file mode changes it.
             if (shouldGetFileOpenStatus)
             {
-                bool getFileMode = false;
+                bool dirWritable = false;
 
             
                 Logger.Log("TEST FILE CONNECTIVITY - Checking File open status");
 
                 // One call gives three answers: whether the check ran (the return value), whether
                 // the file opened (fileOpen, with its code in fileOpenStatus) and whether the
-                // folder is writable (getFileMode).
-                bool fileOpenTest = conn.CheckQBFileConnectivity(tempFilePath, m_InstallDir, out fileOpen, out fileOpenStatus, out getFileMode);
+                // folder is writable (dirWritable).
+                bool fileOpenTest = conn.CheckQBFileConnectivity(tempFilePath, m_InstallDir, out fileOpen, out fileOpenStatus, out dirWritable);
                 // Keeps the folder part of the path, so "\\server1\Data\co.qbw" gives
                 // "\\server1\Data"; a path without a backslash gets its folder from the full
                 // path. This is the folder that FixPermission gets below.
@@ -494,7 +494,7 @@ namespace QBConnectivityToolUI
                 // An unwritable folder counts as a problem and a fix is tried at once.
                 // FileDirWritableAfter records whether FixPermission worked, and FileDirWritable
                 // is set to 1 only when the folder was writable to begin with.
-                if (getFileMode)
+                if (dirWritable)
                 {
                     m_Tracker.FileDirWritable = 1;
                     diraccessValue.Text = READABLE_WRITABLE;
@@ -758,11 +758,11 @@ namespace QBConnectivityToolUI
         /// When the "View Log" tab is selected, the log file is read line by line and each
         /// non-blank line goes to AppendTextBoxLine. Any exception is only logged.
         /// </summary>
-        private void Scan_SelectedIndexChanged(object sender, System.EventArgs e)
+        private void MainTabControl_SelectedIndexChanged(object sender, System.EventArgs e)
         {
             try
             {
-                if (Scan.SelectedTab.Text == "View Log")
+                if (MainTabControl.SelectedTab.Text == "View Log")
                 {
                     string logFilePath = Logger.GetLogFilePath();
                     if (File.Exists(logFilePath))
@@ -782,7 +782,7 @@ namespace QBConnectivityToolUI
             }
             catch (Exception ex)
             {
-                Logger.Log("Excepion Scan_SelectedIndexChanged, ", ex);
+                Logger.Log("Excepion MainTabControl_SelectedIndexChanged, ", ex);
             }
         }
         /// <summary>
@@ -910,9 +910,9 @@ namespace QBConnectivityToolUI
 
         #region Scan Folders Tab Events
         /// <summary>
-        /// The outer loop runs over extensions and the inner loop over folders. firstFile is 0 only
-        /// during the first extension's pass, so FindAllFiles gets true for every folder on that
-        /// pass and false after it. With two extensions, each folder is searched once with true and
+        /// The outer loop runs over extensions and the inner loop over folders. fileTypeIndex is 0
+        /// only during the first extension's pass, so FindAllFiles gets true for every folder on
+        /// that pass and false after it. With two extensions, each folder is searched once with true and
         /// once with false. The current directory is switched to m_commonFoldersDir for the scan
         /// and set back to m_InstallDir afterwards.
         /// </summary>
@@ -939,15 +939,15 @@ namespace QBConnectivityToolUI
                 }
                 scanResultsView.Items.Clear();
                 ScanTabScanButton.Enabled = false;
-                int firstFile = 0;
-                foreach (string fm in fileTypes)
+                int fileTypeIndex = 0;
+                foreach (string fileType in fileTypes)
                 {
 
-                    string searchPattern = "*." + fm;
+                    string searchPattern = "*." + fileType;
                     foreach (string searchFolder in folderBox.Items)
                     {
                         Logger.Log("Scanning Folder " + searchFolder);
-                        if (firstFile == 0)
+                        if (fileTypeIndex == 0)
                         {
                             FindAllFiles(searchFolder, searchPattern, true);
                         }
@@ -956,7 +956,7 @@ namespace QBConnectivityToolUI
                             FindAllFiles(searchFolder, searchPattern, false);
                         }
                     }
-                    firstFile++;
+                    fileTypeIndex++;
                 }
 
 
@@ -1050,7 +1050,7 @@ namespace QBConnectivityToolUI
 
             // With OK and Cancel buttons the result is one of those two; closing the box without
             // choosing returns Cancel.
-            DialogResult result = MessageBox.Show(this, TEXT, QB_TOOL_TITLE,
+            DialogResult result = MessageBox.Show(this, OPEN_PORTS_MSG, QB_TOOL_TITLE,
                 MessageBoxButtons.OKCancel, MessageBoxIcon.Warning);
             string moduleMessage;
             if (result == DialogResult.OK)

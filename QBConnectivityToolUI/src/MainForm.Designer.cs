@@ -51,7 +51,7 @@ namespace QBConnectivityToolUI
             this.PopThirdPartyFWallLabel = new System.Windows.Forms.Label();
             this.PopThirdPartyFWallValue = new System.Windows.Forms.Label();
             this.firewallHelpURL = new System.Windows.Forms.LinkLabel();
-            this.Scan = new System.Windows.Forms.TabControl();
+            this.MainTabControl = new System.Windows.Forms.TabControl();
             this.CompanyFileTab = new System.Windows.Forms.TabPage();
             this.ScanFoldersTab = new System.Windows.Forms.TabPage();
             this.ViewLogTab = new System.Windows.Forms.TabPage();
@@ -102,7 +102,7 @@ namespace QBConnectivityToolUI
             this.ScanTabShareFolders = new System.Windows.Forms.Button();
             this.scanResultsView = new System.Windows.Forms.ListView();
             this.ConsoleLogTextBox = new System.Windows.Forms.TextBox();
-            this.linkLabel1 = new System.Windows.Forms.LinkLabel();
+            this.helpLinkLabel = new System.Windows.Forms.LinkLabel();
             this.liveCommunityLinkLabel = new System.Windows.Forms.LinkLabel();
             this.updateToolLinkLabel = new System.Windows.Forms.LinkLabel();
             this.DBServerErrorLogButton = new System.Windows.Forms.Button();
@@ -117,8 +117,8 @@ namespace QBConnectivityToolUI
             this.openCompanyFileDialog = new System.Windows.Forms.OpenFileDialog();
             this.AddFolderDialog = new System.Windows.Forms.FolderBrowserDialog();
             this.FirewallToolTip = new System.Windows.Forms.ToolTip(this.components);
-            this.toolTip1 = new System.Windows.Forms.ToolTip(this.components);
-            this.Scan.SuspendLayout();
+            this.firewallHelpToolTip = new System.Windows.Forms.ToolTip(this.components);
+            this.MainTabControl.SuspendLayout();
             this.CompanyFileTab.SuspendLayout();
             this.ScanFoldersTab.SuspendLayout();
             this.ViewLogTab.SuspendLayout();
@@ -339,17 +339,17 @@ namespace QBConnectivityToolUI
             this.firewallHelpURL.Visible = false;
             this.firewallHelpURL.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.firewallHelpURL_LinkClicked);
             //
-            // Scan
+            // MainTabControl
             //
-            this.Scan.Controls.Add(this.CompanyFileTab);
-            this.Scan.Controls.Add(this.ScanFoldersTab);
-            this.Scan.Controls.Add(this.ViewLogTab);
-            this.Scan.Location = new System.Drawing.Point(12, 166);
-            this.Scan.Name = "Scan";
-            this.Scan.SelectedIndex = 0;
-            this.Scan.Size = new System.Drawing.Size(776, 380);
-            this.Scan.TabIndex = 22;
-            this.Scan.SelectedIndexChanged += new System.EventHandler(this.Scan_SelectedIndexChanged);
+            this.MainTabControl.Controls.Add(this.CompanyFileTab);
+            this.MainTabControl.Controls.Add(this.ScanFoldersTab);
+            this.MainTabControl.Controls.Add(this.ViewLogTab);
+            this.MainTabControl.Location = new System.Drawing.Point(12, 166);
+            this.MainTabControl.Name = "MainTabControl";
+            this.MainTabControl.SelectedIndex = 0;
+            this.MainTabControl.Size = new System.Drawing.Size(776, 380);
+            this.MainTabControl.TabIndex = 22;
+            this.MainTabControl.SelectedIndexChanged += new System.EventHandler(this.MainTabControl_SelectedIndexChanged);
             //
             // CompanyFileTab
             //
@@ -901,14 +901,14 @@ namespace QBConnectivityToolUI
             this.ConsoleLogTextBox.TabIndex = 72;
             this.ConsoleLogTextBox.WordWrap = false;
             //
-            // linkLabel1
+            // helpLinkLabel
             //
-            this.linkLabel1.Location = new System.Drawing.Point(12, 566);
-            this.linkLabel1.Name = "linkLabel1";
-            this.linkLabel1.Size = new System.Drawing.Size(40, 16);
-            this.linkLabel1.TabIndex = 73;
-            this.linkLabel1.Text = "Help";
-            this.linkLabel1.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.linkLabel1_LinkClicked);
+            this.helpLinkLabel.Location = new System.Drawing.Point(12, 566);
+            this.helpLinkLabel.Name = "helpLinkLabel";
+            this.helpLinkLabel.Size = new System.Drawing.Size(40, 16);
+            this.helpLinkLabel.TabIndex = 73;
+            this.helpLinkLabel.Text = "Help";
+            this.helpLinkLabel.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.helpLinkLabel_LinkClicked);
             //
             // liveCommunityLinkLabel
             //
@@ -1021,8 +1021,8 @@ namespace QBConnectivityToolUI
             this.Controls.Add(this.DBServerErrorLogButton);
             this.Controls.Add(this.updateToolLinkLabel);
             this.Controls.Add(this.liveCommunityLinkLabel);
-            this.Controls.Add(this.linkLabel1);
-            this.Controls.Add(this.Scan);
+            this.Controls.Add(this.helpLinkLabel);
+            this.Controls.Add(this.MainTabControl);
             this.Controls.Add(this.firewallHelpURL);
             this.Controls.Add(this.PopThirdPartyFWallValue);
             this.Controls.Add(this.PopThirdPartyFWallLabel);
@@ -1051,7 +1051,7 @@ namespace QBConnectivityToolUI
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "QuickBooks Connection Diagnostic Tool";
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.MainForm_FormClosing);
-            this.Load += new System.EventHandler(this.QB_Load);
+            this.Load += new System.EventHandler(this.MainForm_Load);
             ((System.ComponentModel.ISupportInitialize)(this.winFwSuccessPic)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.winFwFailPic)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.FileOpenSuccessPic)).EndInit();
@@ -1073,7 +1073,7 @@ namespace QBConnectivityToolUI
             this.ScanFoldersTab.PerformLayout();
             this.CompanyFileTab.ResumeLayout(false);
             this.CompanyFileTab.PerformLayout();
-            this.Scan.ResumeLayout(false);
+            this.MainTabControl.ResumeLayout(false);
             this.ResumeLayout(false);
             this.PerformLayout();
 
@@ -1103,7 +1103,7 @@ namespace QBConnectivityToolUI
         private System.Windows.Forms.Label PopThirdPartyFWallLabel;
         private System.Windows.Forms.Label PopThirdPartyFWallValue;
         private System.Windows.Forms.LinkLabel firewallHelpURL;
-        private System.Windows.Forms.TabControl Scan;
+        private System.Windows.Forms.TabControl MainTabControl;
         private System.Windows.Forms.TabPage CompanyFileTab;
         private System.Windows.Forms.TabPage ScanFoldersTab;
         private System.Windows.Forms.TabPage ViewLogTab;
@@ -1154,7 +1154,7 @@ namespace QBConnectivityToolUI
         private System.Windows.Forms.Button ScanTabShareFolders;
         private System.Windows.Forms.ListView scanResultsView;
         private System.Windows.Forms.TextBox ConsoleLogTextBox;
-        private System.Windows.Forms.LinkLabel linkLabel1;
+        private System.Windows.Forms.LinkLabel helpLinkLabel;
         private System.Windows.Forms.LinkLabel liveCommunityLinkLabel;
         private System.Windows.Forms.LinkLabel updateToolLinkLabel;
         private System.Windows.Forms.Button DBServerErrorLogButton;
@@ -1169,6 +1169,6 @@ namespace QBConnectivityToolUI
         private System.Windows.Forms.OpenFileDialog openCompanyFileDialog;
         private System.Windows.Forms.FolderBrowserDialog AddFolderDialog;
         private System.Windows.Forms.ToolTip FirewallToolTip;
-        private System.Windows.Forms.ToolTip toolTip1;
+        private System.Windows.Forms.ToolTip firewallHelpToolTip;
     }
 }

@@ -38,10 +38,10 @@ namespace QBConnectivityToolUI
         /// Static logging callback of type `CATLOGGER`, bound to `logMethod` when the class is
         /// first initialized so it is ready before any form instance exists.
         /// </summary>
-        public static CATLOGGER m_delegate = new CATLOGGER(logMethod);
+        public static CATLOGGER m_CatLogger = new CATLOGGER(logMethod);
 
         private static string INI_FILE = "";
-        private static string INI_LOG = "";
+        private static string INI_HISTORY = "";
         private static string INI_TEMP = "";
 
         /// <summary>
@@ -246,7 +246,7 @@ namespace QBConnectivityToolUI
         /// </summary>
         private void emailButton_Click(object sender, System.EventArgs e)
         {
-            String IPAdd = "";
+            String logFilesList = "";
 
             try
             {
@@ -254,37 +254,37 @@ namespace QBConnectivityToolUI
                 // dialog, so any change the mail client makes to it does not last past this
                 // method.
                 string currentDir = Directory.GetCurrentDirectory();
-                MapiMail testMail = new MapiMail(m_EmailSubject, m_EmailBody);
-                testMail.Recipients.Add(m_EmailTo);
+                MapiMail mail = new MapiMail(m_EmailSubject, m_EmailBody);
+                mail.Recipients.Add(m_EmailTo);
 
-                testMail.Files.Add(Logger.GetLogFilePath());
-                testMail.Files.Add(Logger.GetOldLogFilePath());
+                mail.Files.Add(Logger.GetLogFilePath());
+                mail.Files.Add(Logger.GetOldLogFilePath());
 
                 // The extra log list comes back as one string of paths separated by semicolons.
-                IPAdd = conn.GetLogFilesList();
+                logFilesList = conn.GetLogFilesList();
 
                 //get a list of any other log files
-                string[] saFileList = IPAdd.Split(';');
+                string[] saFileList = logFilesList.Split(';');
 
                 // The last piece of the split is skipped. For a semicolon-terminated list such as
                 // "a.log;b.log;", the split gives three pieces with an empty last one, and only
                 // a.log and b.log are attached.
                 for (int i = 0; i < saFileList.Length - 1; i++)
                 {
-                    testMail.Files.Add(saFileList[i]);
+                    mail.Files.Add(saFileList[i]);
                 }
 
-                testMail.ShowDialog(this.Handle);
+                mail.ShowDialog(this.Handle);
 
                 // Waits at most `m_EmailTimeout` for the mail dialog to signal. After a timeout
                 // the code goes on and checks `mapiErrorCode` anyway.
-                testMail._manualResetEvent.WaitOne(m_EmailTimeout, false);
+                mail._manualResetEvent.WaitOne(m_EmailTimeout, false);
 
                 Directory.SetCurrentDirectory(currentDir);
 
                 // Any nonzero MAPI code is treated as a failure to start the mail client, whatever
                 // the specific value is.
-                if (testMail.mapiErrorCode != 0)
+                if (mail.mapiErrorCode != 0)
                 {
                     MessageBox.Show(this, "We're unable to start your email application to email the logs. Please start your email application and then retry emailing the logs.", QB_TOOL_TITLE, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     Logger.Log("There was a problem launching the email client");
@@ -367,7 +367,7 @@ namespace QBConnectivityToolUI
             }
         }
 
-        private void linkLabel1_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
+        private void helpLinkLabel_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
         {
            
             Logger.Log("Launching Help page");
@@ -672,8 +672,8 @@ namespace QBConnectivityToolUI
 
                         //encoding the machine name see if the database server
                         //is running on the same machine, if not start it 
-                        IPHostEntry he = Dns.GetHostByName(Dns.GetHostName());
-                        String hostName = he.HostName;   
+                        IPHostEntry hostEntry = Dns.GetHostByName(Dns.GetHostName());
+                        String hostName = hostEntry.HostName;   
                         String[] hostNameSplit;
 
                         // Only the part before the first dot is kept, so a name like
@@ -826,18 +826,18 @@ namespace QBConnectivityToolUI
                 DialogResult result = AddFolderDialog.ShowDialog();
                 if (result == DialogResult.OK)
                 {
-                    bool b = false;
+                    bool isLocalDrive = false;
                     string folder = AddFolderDialog.SelectedPath;
                     // The drive key is everything up to the first colon plus the colon, so
                     // "D:\Data" gives "D:". A path with no colon, or one starting with a colon,
-                    // leaves `b` false and gets the "can't be found" message.
+                    // leaves `isLocalDrive` false and gets the "can't be found" message.
                     if (folder.IndexOf(":") > 0)
                     {
-                        string d = folder.Substring(0, folder.IndexOf(":"));
-                        d = d + ":";
-                        if (htDrives[d] != null && htDrives[d].ToString() == "3")
+                        string drive = folder.Substring(0, folder.IndexOf(":"));
+                        drive = drive + ":";
+                        if (htDrives[drive] != null && htDrives[drive].ToString() == "3")
                         {
-                            b = true;
+                            isLocalDrive = true;
                         }
 
                     }
@@ -850,7 +850,7 @@ namespace QBConnectivityToolUI
                     {
                         MessageBox.Show(this, "The path you selected (" + folder + ") is hidden. You can only scan folders that are not hidden.", QB_TOOL_TITLE, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     }
-                    else if (b)
+                    else if (isLocalDrive)
                     {
                         // A duplicate pick is ignored without a message. A new entry enables the
                         // scan and remove buttons.

@@ -24,9 +24,9 @@ namespace QBConnectivityToolUI
             Logger.Log(logMsg);
         }
 
-        private string INI_FILE_NAME = "";
+        private string INI_SETTINGS = "";
         private string[] fileTypes = new string[] { "qbw", "qba" };
-        private string TEXT = "Open ports in your firewall so QuickBooks can work properly?";
+        private string OPEN_PORTS_MSG = "Open ports in your firewall so QuickBooks can work properly?";
         private string LOCALHOST_IP = "127.0.0.1";
         private string HOSTING_SERVER_TEXT = "Hosting Server";
         private string HOSTING_ON_TEXT = "Hosting On";
@@ -55,21 +55,21 @@ namespace QBConnectivityToolUI
             {
                 m_StartTime = DateTime.Now;
                 INI_FILE = Directory.GetCurrentDirectory() + "\\QBConnectivity.ini";
-                INI_LOG = Directory.GetCurrentDirectory() + "\\QBHistory.ini";
+                INI_HISTORY = Directory.GetCurrentDirectory() + "\\QBHistory.ini";
                 string assemblyLocation = Assembly.GetExecutingAssembly().Location;
                 FileInfo assemblyFile = new FileInfo(assemblyLocation);
                 string assemblyDir = assemblyFile.Directory.FullName;
-                INI_FILE_NAME = assemblyDir + "\\QBConnTool.ini";
+                INI_SETTINGS = assemblyDir + "\\QBConnTool.ini";
                 INI_TEMP = Directory.GetCurrentDirectory() + "\\Temp.txt";
                 if (!File.Exists(INI_FILE))
                 {
                     StreamWriter iniWriter = new StreamWriter(INI_FILE);
                     iniWriter.Close();
                 }
-                if (!File.Exists(INI_LOG))
+                if (!File.Exists(INI_HISTORY))
                 {
-                    StreamWriter logWriter = new StreamWriter(INI_LOG);
-                    logWriter.Close();
+                    StreamWriter historyWriter = new StreamWriter(INI_HISTORY);
+                    historyWriter.Close();
                 }
                 FoldersToShare = new Dictionary<string, string>();
             }
@@ -80,11 +80,11 @@ namespace QBConnectivityToolUI
             InitializeComponent();
         }
 
-        private void QB_Load(object sender, EventArgs e)
+        private void MainForm_Load(object sender, EventArgs e)
         {
             try
             {
-                if (!InitializeCatLogger(m_delegate))
+                if (!InitializeCatLogger(m_CatLogger))
                 {
                     Logger.Log("Failed to intialize CatUtil Logger.");
                 }
@@ -582,15 +582,15 @@ namespace QBConnectivityToolUI
             }
             MUhostingModeValue.Text = HOSTING_OFF_TEXT;
             MUhostingModeValue.ForeColor = Color.Red;
-            Scan.TabPages.Remove(ScanFoldersTab);
+            MainTabControl.TabPages.Remove(ScanFoldersTab);
             m_Tracker.HostingMode = 0;
         }
 
         private void LoadInitFileInfo()
         {
-            if (!conn.Init(INI_FILE_NAME, m_ProductVersion, m_PortFinderPort))
+            if (!conn.Init(INI_SETTINGS, m_ProductVersion, m_PortFinderPort))
             {
-                Logger.Log("Can not read " + INI_FILE_NAME);
+                Logger.Log("Can not read " + INI_SETTINGS);
                 return;
             }
             m_HelpURL = conn.m_helpUrl.ToString();
@@ -689,7 +689,7 @@ namespace QBConnectivityToolUI
             if (!firewalls.Equals(""))
             {
                 Logger.Log("Third Party Firewalls detected :" + firewalls);
-                toolTip1.SetToolTip(firewallHelpURL, FIREWALL_HELP);
+                firewallHelpToolTip.SetToolTip(firewallHelpURL, FIREWALL_HELP);
                 if (WindowsFirewallValue.Text.Equals(ENABLED))
                 {
                     noteLabel.Visible = true;

@@ -2,7 +2,7 @@
  * Diagnoses a company file setup from the main form. It checks that the tool has administrator
  * rights and scans chosen folders recursively for company files, fixing the permissions of files
  * and folders and listing each result in colour. It also keeps the last company file, hosting
- * server and scan folders in an INI_LOG file between runs, checks for a newer tool version and
+ * server and scan folders in an INI_HISTORY file between runs, checks for a newer tool version and
  * resets the connectivity test display. Each saved entry is one line starting with a marker
  * character: '@' for the company file, '%' for the hosting server and '#' for each scan folder.
  */
@@ -121,7 +121,7 @@ namespace QBConnectivityToolUI
 		/// and, if asked, one row per folder. Each row holds the path, the check result, the
 		/// permission result and the sharing state.
 		/// </summary>
-		private void FindAllFiles(string baseDirectory, string afileType, bool shouldsetDirectoryPermission)
+		private void FindAllFiles(string baseDirectory, string searchPattern, bool shouldsetDirectoryPermission)
 		{
 			string[] fileNames	= null;
 			string[] folders	= null;
@@ -140,7 +140,7 @@ namespace QBConnectivityToolUI
 
 					try
 					{
-						fileNames = Directory.GetFiles(baseDirectory,afileType);
+						fileNames = Directory.GetFiles(baseDirectory,searchPattern);
 
 						foreach(string file in fileNames)
 						{
@@ -225,7 +225,7 @@ namespace QBConnectivityToolUI
 						folders = Directory.GetDirectories(baseDirectory);
 						foreach(string subDir in folders)
 						{
-							FindAllFiles(subDir,afileType, shouldsetDirectoryPermission);
+							FindAllFiles(subDir,searchPattern, shouldsetDirectoryPermission);
 						}
 					}
 					catch(Exception e)
@@ -247,7 +247,7 @@ namespace QBConnectivityToolUI
 
 		private void getLastCF()
 		{
-			StreamReader sr = new StreamReader(INI_LOG);
+			StreamReader sr = new StreamReader(INI_HISTORY);
 			try
 			{
 				char ch = (char)sr.Read(); 
@@ -278,8 +278,8 @@ namespace QBConnectivityToolUI
 
 		private void getLastHostingServer()
 		{
-			// Reads INI_LOG the same way as getLastCF, but for the first line marked '%'.
-			StreamReader sr = new StreamReader(INI_LOG);
+			// Reads INI_HISTORY the same way as getLastCF, but for the first line marked '%'.
+			StreamReader sr = new StreamReader(INI_HISTORY);
 			try
 			{
 				char ch = (char)sr.Read(); 
@@ -309,7 +309,7 @@ namespace QBConnectivityToolUI
 		/// </summary>
 		private void getLastScanList()
 		{
-			StreamReader sr = new StreamReader(INI_LOG);
+			StreamReader sr = new StreamReader(INI_HISTORY);
 			try
 			{
 				char ch = (char)sr.Read(); 
@@ -368,11 +368,11 @@ namespace QBConnectivityToolUI
 				string latestVersion		= "";
 				string updateURL			= "";
 				
-				UploadLogToQuickBase.UploadLogToQuickBase tracker = new UploadLogToQuickBase.UploadLogToQuickBase();
+				UploadLogToQuickBase.UploadLogToQuickBase webService = new UploadLogToQuickBase.UploadLogToQuickBase();
 				
 				// A result of 0 means the version lookup succeeded; m_updateURL is still stored
 				// whatever the result.
-				int result = tracker.GetLatestVersion(out latestVersion,out updateURL);
+				int result = webService.GetLatestVersion(out latestVersion,out updateURL);
 				
 				m_updateURL = updateURL;
 				
@@ -415,25 +415,22 @@ namespace QBConnectivityToolUI
 		}
 		private void storeLastCF()
 		{
-			string CFstr = CompanyFileTextBox.Text;
 			// This only appends, so the caller must first remove old '@' lines; otherwise
 			// getLastCF would keep reading the older entry.
-			appendTextToFile("@" + CFstr);
+			appendTextToFile("@" + CompanyFileTextBox.Text);
 		}
 		private void storeLastHostingServer()
 		{
-			string HSstr = HostingServerTextBox.Text;
 			// Old '%' lines are removed first, so only the newest server remains.
-			DeleteInFile(INI_LOG, "%");
-			appendTextToFile("%" + HSstr);
+			DeleteInFile(INI_HISTORY, "%");
+			appendTextToFile("%" + HostingServerTextBox.Text);
 		}
 		private void storeLastScanList()
 		{
 			// Writes one '#' line per folder in list order; SaveState clears the old ones first.
 			foreach(string itemString in folderBox.Items)
 			{
-				string itemSTr = itemString;
-				appendTextToFile("#" + itemSTr);
+				appendTextToFile("#" + itemString);
 			}
 		}
 
@@ -441,7 +438,7 @@ namespace QBConnectivityToolUI
 		{
 			try
 			{
-				StreamWriter sw = File.AppendText(INI_LOG);
+				StreamWriter sw = File.AppendText(INI_HISTORY);
 				sw.WriteLine(str);
 				sw.Close();
 			}
@@ -463,7 +460,7 @@ namespace QBConnectivityToolUI
 			// server is saved only in hosting server mode, and the scan list is always replaced.
 			if(this.CompanyFileTextBox.Text != initCFFile)
 			{
-				DeleteInFile(INI_LOG, "@");
+				DeleteInFile(INI_HISTORY, "@");
 				storeLastCF();
 			}
 
@@ -471,7 +468,7 @@ namespace QBConnectivityToolUI
 			{
 				storeLastHostingServer();
 			}
-			DeleteInFile(INI_LOG, "#");
+			DeleteInFile(INI_HISTORY, "#");
 			storeLastScanList();
 
 			//Add debug data to QuickBase asynchronously
