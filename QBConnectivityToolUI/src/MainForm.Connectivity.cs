@@ -21,6 +21,7 @@ using System.Net.Sockets;
 using System.Management;
 using QBConnectivityTool;
 using QBConnectivity_Common;
+using QBConnectivityTracking;
 namespace QBConnectivityToolUI
 {
     public partial class MainForm : System.Windows.Forms.Form
@@ -93,12 +94,12 @@ namespace QBConnectivityToolUI
                 if (!tempFilePath.StartsWith("\\\\"))
                 {
                     // Only paths not already in UNC form are tried. The converted text replaces
-                    // tempFilePath only when the call returns SUCCESS and wrote something, so a
+                    // tempFilePath only when the call returns NO_ERROR and wrote something, so a
                     // path with no UNC form stays as typed.
                     StringBuilder uncFolderPathExtracted = new StringBuilder("");
 
                     // Convert mapped drive to UNC Path
-                    if (QBConnectivity.GetUncPathFromLocalPath(tempFilePath, uncFolderPathExtracted) == (int)QBConnectivity.QBConnectivityReturnCodes.Success
+                    if (QBConnectivity.GetUncPathFromLocalPath(tempFilePath, uncFolderPathExtracted) == QBConnectivity.NO_ERROR
                         && uncFolderPathExtracted.Length > 0)
                     {
                         tempFilePath = uncFolderPathExtracted.ToString();
@@ -438,14 +439,14 @@ namespace QBConnectivityToolUI
                 bool portFinderResult = conn.PingPortFinder(ipAdress, m_PortFinderPort, m_ProductVersion);
                 if (portFinderResult)
                 {
-                    m_Tracker.PortFinderService = 1;
+                    m_Tracker.PortFinderService = (int)State.Reachable;
                     PortServiceValue.Text = REACHABLE;
                     PortServiceValue.ForeColor = Color.Green;
                     Logger.Log("TEST FILE CONNECTIVITY - QB Port Service Status: REACHABLE");
                 }
                 else
                 {
-                    m_Tracker.PortFinderService = 0;
+                    m_Tracker.PortFinderService = (int)State.Unreachable;
                     PortServiceValue.Text = NOT_REACHABLE;
                     PortServiceValue.ForeColor = Color.Red;
                     Logger.Log("TEST FILE CONNECTIVITY - QB Port Service Status: NOT REACHABLE");
@@ -458,14 +459,14 @@ namespace QBConnectivityToolUI
             // The database service check always runs, with both the host name and the IP address.
             if (dbresult)
             {
-                m_Tracker.DBServiceReachable = 1;
+                m_Tracker.DBServiceReachable = (int)State.Reachable;
                 DbServiceStatusValue.Text = REACHABLE;
                 DbServiceStatusValue.ForeColor = Color.Green;
                 Logger.Log("TEST FILE CONNECTIVITY - DB Service Status : REACHABLE");
             }
             else
             {
-                m_Tracker.DBServiceReachable = 0;
+                m_Tracker.DBServiceReachable = (int)State.Unreachable;
                 DbServiceStatusValue.Text = NOT_REACHABLE;
                 DbServiceStatusValue.ForeColor = Color.Red;
                 Logger.Log("TEST FILE CONNECTIVITY - DB Service Status : NOT REACHABLE");
@@ -528,7 +529,7 @@ namespace QBConnectivityToolUI
                 // shown.
                 if (fileOpenTest && fileOpen != false)
                 {
-                    m_Tracker.FileOpenStatus = 1;
+                    m_Tracker.FileOpenStatus = (int)Status.Passed;
                     FlOpenValue.Text = FILE_OPEN_SUCCESS;
                     Logger.Log("TEST FILE CONNECTIVITY - File Open Status : SUCCESS");
                     FlOpenValue.ForeColor = Color.Green;
@@ -542,7 +543,7 @@ namespace QBConnectivityToolUI
 
                 else
                 {
-                    m_Tracker.FileOpenStatus = 0;
+                    m_Tracker.FileOpenStatus = (int)Status.Failed;
                     m_Tracker.ProblemFound = 1;
                     m_Tracker.FixAvailable = 1;
 
@@ -570,7 +571,7 @@ namespace QBConnectivityToolUI
                 //CHECK IF FOLDER IS SHARED BY CHECKING IF WE ARE ABLE TO CONTRUCT QB MONIKER
                 if (conn.IsFolderShared(filePath))
                 {
-                    m_Tracker.FolderShared = 1;
+                    m_Tracker.FolderShared = (int)Status.Passed;
                     if (conn.IsOSVista())
                     {
                         if (!conn.SetAdvancedNetworkPermissionsForVistaWin7(filePath))
@@ -603,7 +604,7 @@ namespace QBConnectivityToolUI
                 {
                     // A folder that is not shared is a problem, and the share button is shown so
                     // the user can share it from this tab.
-                    m_Tracker.FolderShared = 0;
+                    m_Tracker.FolderShared = (int)Status.Failed;
                     m_Tracker.ProblemFound = 1;
                     cfDirSharedFailPic.Visible = true;
                     ComFileDirSharedValue.Text = FOLDER_NOT_SHARED;
@@ -616,7 +617,7 @@ namespace QBConnectivityToolUI
             {
                 // In file mode, a path that is not a local folder is a UNC path, which can only be
                 // reached through a share, so it is recorded as shared.
-                m_Tracker.FolderShared = 1;
+                m_Tracker.FolderShared = (int)Status.Passed;
                 Logger.Log("Folder selected is over network path hence is shared ");
                 cfDirSharedSuccessPic.Visible = true;
                 ComFileDirSharedValue.Text = SUCCESS;
@@ -966,13 +967,13 @@ namespace QBConnectivityToolUI
                 if (FoldersToShare.Count == 0)
                 {
                     ScanTabShareFolders.Enabled = false;
-                    m_Tracker.FolderShared = 1;
+                    m_Tracker.FolderShared = (int)Status.Passed;
                 }
 
                 else
                 {
                     ScanTabShareFolders.Enabled = true;
-                    m_Tracker.FolderShared = 0;
+                    m_Tracker.FolderShared = (int)Status.Failed;
                 }
             }
             catch (Exception ex)

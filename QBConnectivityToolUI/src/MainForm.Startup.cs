@@ -467,7 +467,7 @@ namespace QBConnectivityToolUI
                 {
                     // A path on a mapped network drive is judged by its network (UNC) form.
                     System.Text.StringBuilder uncFolderPath = new System.Text.StringBuilder("");
-                    if (QBConnectivity.GetUncPathFromLocalPath(path, uncFolderPath) == (int)QBConnectivity.QBConnectivityReturnCodes.Success && uncFolderPath.Length > 0)
+                    if (QBConnectivity.GetUncPathFromLocalPath(path, uncFolderPath) == QBConnectivity.NO_ERROR && uncFolderPath.Length > 0)
                     {
                         path = uncFolderPath.ToString();
                     }
